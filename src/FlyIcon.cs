@@ -7,6 +7,7 @@
  * Awake sets Instance and uiCamera, and Start finds the container, so both must run before a burst
  * starts.
  */
+global using FlyIconManager = FlyIcon;
 using UnityEngine;
 using DG.Tweening;
 
@@ -130,5 +131,13 @@ public class FlyIcon :  MonoBehaviour
         // Set before Fly so the burst's last icon reads this call's value.
         isClose = b;
         Fly(iconSprite, new Vector2(80f, 78f), startUIPosition, endUIPosition, 0.5f,10);
+    }
+
+    /// <summary>
+    /// 飞红包: the same burst as FlyGoldIcon, whose icon is the red packet already.
+    /// </summary>
+    public void FlyRedPacketIcon(Transform start, Transform end, bool b = true)
+    {
+        FlyGoldIcon(start, end, b);
     }
 }

@@ -117,7 +117,7 @@ public class VisitorCtrl : MonoBehaviour
     public void SetRandomMenu()
     {
         eVisitorState = VisitorState.eCallMenu;
-        PMenuData pPMenuData = Singleton<TableManager>.Instance.GetPMenuData();
+        var pPMenuData = Singleton<TableManager>.Instance.GetPMenuData();
         
         // Only dishes for which the player has a user prop are eligible. At least one is needed,
         // or indexing the empty list throws.
