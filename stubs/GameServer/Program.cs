@@ -126,12 +126,16 @@ static class Server
                 reply = Err(status = 500, e.Message);
             }
             Console.WriteLine(c.Request.HttpMethod + " " + c.Request.Url.AbsolutePath + " -> " + status);
-            byte[] bytes = Encoding.UTF8.GetBytes(JsonMapper.ToJson(reply));
-            c.Response.StatusCode = status;
-            c.Response.ContentType = "application/json; charset=utf-8";
-            c.Response.ContentLength64 = bytes.Length;
-            c.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            c.Response.Close();
+            try
+            {
+                byte[] bytes = Encoding.UTF8.GetBytes(JsonMapper.ToJson(reply));
+                c.Response.StatusCode = status;
+                c.Response.ContentType = "application/json; charset=utf-8";
+                c.Response.ContentLength64 = bytes.Length;
+                c.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                c.Response.Close();
+            }
+            catch (Exception e) { Console.Error.WriteLine("GameServer: reply not sent: " + e.Message); }
         }
     }
 

@@ -91,10 +91,10 @@ namespace UnityEngine
             }
         }
 
-        // Whether g and its parents up to top are active themselves.
+        // Whether g and its parents below top are active themselves.
         static bool ActiveBelow(GameObject g, GameObject top)
         {
-            for (var t = g.transform; t != null; t = t.parent) { if (!t.gameObject.active) return false; if (t.gameObject == top) return true; }
+            for (var t = g.transform; t != null; t = t.parent) { if (t.gameObject == top) return true; if (!t.gameObject.active) return false; }
             return true;
         }
 

@@ -17,7 +17,7 @@ namespace Lean.Touch
     {
         public static event Action<LeanFinger> OnFingerUp;
 
-        static LeanTouch() { Engine.TapHandler = p => RaiseFingerUp(p); }
+        static LeanTouch() { Engine.TapHandler = RaiseFingerUp; }
 
         public static void RaiseFingerUp(Vector2 screenPosition) => OnFingerUp?.Invoke(new LeanFinger { ScreenPosition = screenPosition });
     }

@@ -1,0 +1,7 @@
+/// <summary>
+/// Http请求方式
+/// </summary>
+public enum HttpRequestType
+{
+    Post,
+}
