@@ -141,6 +141,15 @@ namespace UnityEngine
         // wake false the caller runs Wake (scenes wake all their roots after building them all).
         internal static GameObject Clone(GameObject src, Transform parent, string name, bool wake = true)
         {
+            var root = CloneAll(new List<GameObject> { src }, parent)[0];
+            root.name = name;
+            if (wake) Engine.WakeTree(root);
+            return root;
+        }
+
+        // Copies of several trees (a scene's top objects); references between them go to the copies.
+        internal static List<GameObject> CloneAll(List<GameObject> srcs, Transform parent)
+        {
             var map = new Dictionary<object, object>();
             var pairs = new List<(Component from, Component to)>();
             GameObject Copy(GameObject s, Transform p)
@@ -160,14 +169,16 @@ namespace UnityEngine
                 foreach (var ch in s.transform.children) Copy(ch.gameObject, g.transform);
                 return g;
             }
-            var root = Copy(src, null);
-            root.name = name;
+            var roots = srcs.Select(src => Copy(src, null)).ToList();
             foreach (var (from, to) in pairs) to.CopyFrom(from, map);
-            foreach (var t in root.GetComponentsInChildren<Transform>(true)) t.gameObject.isTemplate = false;
-            var pos = src.transform.position;
-            if (parent != null) root.transform.SetParent(parent, false); else { Engine.roots.Add(root.transform); root.transform.position = pos; }
-            if (wake) Engine.WakeTree(root);
-            return root;
+            for (int i = 0; i < roots.Count; i++)
+            {
+                var root = roots[i];
+                foreach (var t in root.GetComponentsInChildren<Transform>(true)) t.gameObject.isTemplate = false;
+                var pos = srcs[i].transform.position;
+                if (parent != null) root.transform.SetParent(parent, false); else { Engine.roots.Add(root.transform); root.transform.position = pos; }
+            }
+            return roots;
         }
     }
 

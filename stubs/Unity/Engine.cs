@@ -238,7 +238,7 @@ namespace UnityEngine
             {
                 var tops = ViewLoader.Tops(v);
                 if (tops == null) { Debug.LogError("Scene view not found: " + v); continue; }
-                foreach (var t in tops) made.Add(GameObject.Clone(t, null, t.name, false));
+                made.AddRange(GameObject.CloneAll(tops, null));
             }
             foreach (var g in made) WakeTree(g);
         }
@@ -284,9 +284,8 @@ namespace UnityEngine
                         return true;
                     case "show":
                         if (arg != null) { if (target == null) output.WriteLine("not found: " + arg); else Show(target, 0, output); return true; }
-                        var canvas = FindActive("Canvas");
-                        if (canvas != null) Show(canvas, 0, output);
-                        else foreach (var r in roots.ToArray()) Show(r, 0, output);
+                        // The UI roots (canvas and screens); the world objects are shown by path.
+                        foreach (var r in roots.ToArray()) if (r.GetComponentInChildren<UI.Graphic>(true) != null) Show(r, 0, output);
                         return true;
                     case "click":
                     {

@@ -1,0 +1,55 @@
+// Sign-in: scene 0 (MainEntry, HttpManager, UILogin) against the server stand-in, run in-process.
+using System;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class LoginTests
+{
+    static readonly Lazy<bool> server = new Lazy<bool>(() =>
+    {
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:5097");
+        var main = Assembly.Load("GameServer").EntryPoint;
+        new Thread(() => main.Invoke(null, new object[] { new[] { "5097", Path.Combine(AppContext.BaseDirectory, "Resources", "Config") } })) { IsBackground = true }.Start();
+        Thread.Sleep(500);
+        return true;
+    });
+
+    static void SignIn(bool consent)
+    {
+        Engine.Reset();
+        Engine.RegisterScene(0, "Scenes/0");
+        SceneManager.LoadScene(0);
+        Engine.RunSeconds(1);
+        if (consent) Engine.Execute("click UILogin/info/ok", TextWriter.Null);
+        Engine.RunSeconds(3);
+    }
+
+    [Fact]
+    public void SignIn_RegistersNewUserThenFindsReturningOne_AndLoadsServerProps()
+    {
+        Assert.True(server.Value);
+        Engine.ResourcesRoot = Path.Combine(AppContext.BaseDirectory, "Resources");
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "login-test-" + Guid.NewGuid()));
+
+        SignIn(true);
+        var player = PlayerInfo.Instance;
+        Assert.True(player.isRegister);
+        Assert.NotEqual("", player.tokenId);
+        Assert.Equal("1", player.getUserData("level"));
+        Assert.Equal(1, player.getHaveItem(101).level);
+        Assert.NotNull(player.getHaveMenu(301));
+        Assert.Null(player.getHaveStaff(202));
+        Assert.Contains("\"101\":1", PlayerPrefs.GetString("restaurant_status"));
+
+        string uid = player.user_uid;
+        player.DeleteInstance();
+        SignIn(false);
+        Assert.False(PlayerInfo.Instance.isRegister);
+        Assert.Equal(uid, PlayerInfo.Instance.user_uid);
+        Assert.NotNull(PlayerInfo.Instance.GetUserProp(201));
+    }
+}
