@@ -107,11 +107,11 @@ public class PlayerInfo : Singleton<PlayerInfo>
     /// </summary>
     public PItemLevel getUseItem(int item_id)
     {
-        if (GetUserProp(item_id) == null)
+        int level = getPower(item_id);
+        if (level < 0)
         {
             return null;
         }
-        int level = getPower(item_id);
         string restaurant_status = PlayerPrefs.GetString("restaurant_status");
         if (restaurant_status != "")
         {
@@ -179,30 +179,26 @@ public class PlayerInfo : Singleton<PlayerInfo>
     #region 红包
     public void addRedPacketNum(int num, bool isFly = false)
     {
-        HttpManager.Instance.RequestChangeAccount(num, 1, 1, (string jsonStr) =>
-        {
-            JsonData json = JsonMapper.ToObject(jsonStr);
-            if (int.Parse(json["code"].ToString()) != 200)
-            {
-                return;
-            }
-            redPacketNum = int.Parse(json["data"]["amount"].ToString());
-            Singleton<ExNotify>.Instance.SendNotification(CLIENT_NOTIFI_ID.add_RedPacketNum_Success, isFly ? num : 0);
-        });
+        HttpManager.Instance.RequestChangeAccount(num, 1, 1, (string jsonStr) => setRedPacketNum(jsonStr, isFly ? num : 0));
     }
 
     public void getRedPacketNum()
     {
-        HttpManager.Instance.RequestFindAccount(1, (string jsonStr) =>
+        HttpManager.Instance.RequestFindAccount(1, (string jsonStr) => setRedPacketNum(jsonStr, 0));
+    }
+
+    /// <summary>
+    /// 账户返回的余额写入redPacketNum并刷新; flyNum大于0时播放红包飞行效果
+    /// </summary>
+    private void setRedPacketNum(string jsonStr, int flyNum)
+    {
+        JsonData json = JsonMapper.ToObject(jsonStr);
+        if (int.Parse(json["code"].ToString()) != 200)
         {
-            JsonData json = JsonMapper.ToObject(jsonStr);
-            if (int.Parse(json["code"].ToString()) != 200)
-            {
-                return;
-            }
-            redPacketNum = int.Parse(json["data"]["amount"].ToString());
-            Singleton<ExNotify>.Instance.SendNotification(CLIENT_NOTIFI_ID.add_RedPacketNum_Success, 0);
-        });
+            return;
+        }
+        redPacketNum = int.Parse(json["data"]["amount"].ToString());
+        Singleton<ExNotify>.Instance.SendNotification(CLIENT_NOTIFI_ID.add_RedPacketNum_Success, flyNum);
     }
     #endregion
 
