@@ -94,7 +94,7 @@ public class MammonManage : MonoBehaviour {
                 p.GetComponent<UI_PopupLogic>().showType(5);
             }
         }else if (notification.NotifyID == CLIENT_NOTIFI_ID.MAMMON_CHANGE){
-            
+            ChangeMammon();
         }
     }
 

@@ -87,6 +87,7 @@ public class UI_HallLogic : UI_Hall
     /// </summary>
     public override void OnMemberVars()
     {
+        pSolicitStateCtrl = m_btnClickSolicitation.GetComponent<SolicitStateCtrl>();
     }
     /// <summary>
     /// 准备
@@ -95,6 +96,7 @@ public class UI_HallLogic : UI_Hall
     {
         OnInitEvent();
         OnInitContext();
+        pSolicitStateCtrl.Init();
         // Unity stops these coroutines when this component's GameObject is disabled or destroyed,
         // so the loops need no exit condition of their own.
         StartCoroutine(runTime());

@@ -225,6 +225,8 @@ namespace UnityEngine
         {
             result = v != null && map.TryGetValue(v, out var m) ? m : v;
             if (Simple(type)) return true;
+            // Unity's serializer leaves no serialized list null: a null one comes out empty.
+            if (v == null && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) && Simple(type.GetGenericArguments()[0])) { result = Activator.CreateInstance(type); return true; }
             if (v is Array arr && Simple(type.GetElementType()))
             {
                 var copy = (Array)arr.Clone();

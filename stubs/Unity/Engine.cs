@@ -284,8 +284,10 @@ namespace UnityEngine
                         return true;
                     case "show":
                         if (arg != null) { if (target == null) output.WriteLine("not found: " + arg); else Show(target, 0, output); return true; }
-                        // The UI roots (canvas and screens); the world objects are shown by path.
-                        foreach (var r in roots.ToArray()) if (r.GetComponentInChildren<UI.Graphic>(true) != null) Show(r, 0, output);
+                        // The UI roots (canvas and screens); the world objects, whose texts sit on
+                        // world-space canvases, are shown by path.
+                        foreach (var r in roots.ToArray())
+                            if (r.GetComponentsInChildren<UI.Graphic>(true).Any(g => g.GetComponentInParent<Canvas>()?.renderMode != RenderMode.WorldSpace)) Show(r, 0, output);
                         return true;
                     case "click":
                     {

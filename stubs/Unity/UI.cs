@@ -43,7 +43,8 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine
 {
-    public class Canvas : Behaviour { public int sortingOrder; public Camera worldCamera; }
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+    public class Canvas : Behaviour { public int sortingOrder; public Camera worldCamera; public RenderMode renderMode; }
     public class CanvasGroup : Behaviour { public float alpha = 1; public bool interactable = true, blocksRaycasts = true; }
 }
 
