@@ -9,7 +9,7 @@ using Xunit;
 
 public class LoginTests
 {
-    static readonly Lazy<bool> server = new Lazy<bool>(() =>
+    internal static readonly Lazy<bool> server = new Lazy<bool>(() =>
     {
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:5097");
         var main = Assembly.Load("GameServer").EntryPoint;
@@ -18,10 +18,12 @@ public class LoginTests
         return true;
     });
 
-    static void SignIn(bool consent)
+    internal static void SignIn(bool consent)
     {
+        PlayerInfo.Instance.DeleteInstance();
         Engine.Reset();
         Engine.RegisterScene(0, "Scenes/0");
+        Engine.RegisterScene(1, "Scenes/1");
         SceneManager.LoadScene(0);
         Engine.RunSeconds(1);
         if (consent) Engine.Execute("click UILogin/info/ok", TextWriter.Null);

@@ -63,6 +63,8 @@ namespace UnityEngine
 
         internal static void Created(Component c)
         {
+            // An audio source set to play on awake starts when its object comes live.
+            if (c is AudioSource a && a.playOnAwake && c.gameObject.activeInHierarchy) a.Play();
             if (!(c is MonoBehaviour mb)) return;
             behaviours.Add(mb);
             if (mb.gameObject.activeInHierarchy) Wake(mb);
