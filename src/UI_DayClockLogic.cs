@@ -217,9 +217,10 @@ public class UI_DayClockLogic : UI_DayClock
             UIHelper.ShowTips("需要绑定微信哦!");
             return;
         }
-        // finish and gain are read from the row's data as merged by setTask.
+        // finish is read from the row's data as merged by setTask; gain from taskInfo, where
+        // taskGain marks a claim.
         int finish =  int.Parse(data["finish"].ToString()) ;
-        int gain =    int.Parse(data["gain"].ToString()) ;
+        int gain =    int.Parse(taskInfo[int.Parse(data["id"].ToString())]["gain"].ToString()) ;
         // The row id is used as a taskInfo key, and the claim request then sends the detail
         // record's own id field.
         int index = int.Parse(data["id"].ToString());

@@ -133,6 +133,11 @@ public class UI_HallLogic : UI_Hall
     #region 新手引导
     private void showGuide()
     {
+        // A newly registered player starts the guide; the hall has seated a visitor and left coins for it.
+        if (PlayerInfo.Instance.isRegister)
+        {
+            SingletonForMono<UIManager>.Instance.OpenWndBy("NewGuideWnd").GetComponent<UI_NewGuideLogic>().startGuide();
+        }
     }
     #endregion
 

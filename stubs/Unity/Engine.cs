@@ -245,19 +245,26 @@ namespace UnityEngine
             foreach (var g in made) WakeTree(g);
         }
 
-        // "Root/child/..." from a root name; the first match among active objects.
+        // "Root/child/..." from a root name; the first match among active objects. "name[N]" takes
+        // the Nth (from 0) active one of that name among its siblings, e.g. cloned list rows.
         internal static Transform FindActive(string path)
         {
             var parts = path.Trim('/').Split('/');
-            Transform Walk(Transform t, int i)
+            Transform Walk(IEnumerable<Transform> ts, int i)
             {
-                if (!t.gameObject.active || t.name != parts[i]) return null;
-                if (i == parts.Length - 1) return t;
-                foreach (var c in t.children.ToArray()) { var f = Walk(c, i + 1); if (f != null) return f; }
+                var m = System.Text.RegularExpressions.Regex.Match(parts[i], @"^(.*)\[(\d+)\]$");
+                string name = m.Success ? m.Groups[1].Value : parts[i];
+                var same = ts.Where(t => t.gameObject.active && t.name == name);
+                if (m.Success) same = same.Skip(int.Parse(m.Groups[2].Value)).Take(1);
+                foreach (var t in same.ToList())
+                {
+                    if (i == parts.Length - 1) return t;
+                    var f = Walk(t.children.ToArray(), i + 1);
+                    if (f != null) return f;
+                }
                 return null;
             }
-            foreach (var r in roots.ToArray()) { var f = Walk(r, 0); if (f != null) return f; }
-            return null;
+            return Walk(roots.ToArray(), 0);
         }
 
         static void Show(Transform t, int depth, TextWriter output)

@@ -3,6 +3,7 @@
 // invokes a Button.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Events
 {
@@ -74,10 +75,27 @@ namespace UnityEngine.UI
         public class ToggleEvent : UnityEvent<bool> { }
         public ToggleEvent onValueChanged = new ToggleEvent();
         [SerializeField] bool _on;
-        public bool isOn { get => _on; set { if (_on == value) return; _on = value; onValueChanged.Invoke(value); } }
+        // As in Unity: turning one on turns the group's others off; the last one on stays on unless the group allows switch-off.
+        public bool isOn
+        {
+            get => _on;
+            set
+            {
+                if (_on == value) return;
+                _on = value;
+                if (group != null && group.isActiveAndEnabled && isActiveAndEnabled && (_on || (!group.AnyTogglesOn() && !group.allowSwitchOff))) { _on = true; group.NotifyToggleOn(this); }
+                onValueChanged.Invoke(_on);
+            }
+        }
         public ToggleGroup group;
     }
-    public class ToggleGroup : MonoBehaviour { public bool allowSwitchOff; }
+    public class ToggleGroup : MonoBehaviour
+    {
+        public bool allowSwitchOff;
+        IEnumerable<Toggle> Toggles => Engine.AllObjects().SelectMany(g => g.GetComponents<Toggle>()).Where(t => t.group == this && t.isActiveAndEnabled).ToList();
+        public bool AnyTogglesOn() => Toggles.Any(t => t.isOn);
+        public void NotifyToggleOn(Toggle on) { foreach (var t in Toggles) if (t != on) t.isOn = false; }
+    }
     public class ScrollRect : MonoBehaviour
     {
         public RectTransform content, viewport;
