@@ -897,7 +897,7 @@ public class HttpManager : MonoBehaviour
             dict["remark"] = remark;
         }
         dict["seed"] = StaticFunction.Instance.ConvertDateTimeToInt(System.DateTime.Now);
-        if (propID == 2){
+        if (propID == 2 && callback == null){
             if (Time.time - lastRequestAddPropTime < REQUEST_ADD_PROP_INTERVAL){
                 addPropRequestList.Add(dict);
                 return;

@@ -274,6 +274,7 @@ public class UI_HallLogic : UI_Hall
         UIHelper.AddButtonClick(m_btnHallManage, () => { OnHallManage(); });
         UIHelper.AddButtonClick(m_btnSignIn, () => { OnSignIn(); });
         UIHelper.AddButtonClick(m_btnHelp, () => { OnHelp(); });
+        UIHelper.AddButtonClick(m_btnHead, () => { OnHead(); });
         UIHelper.AddButtonClick(m_btnExchange, () => { OnExchange(); });
         UIHelper.AddButtonClick(m_btnUpLevel, () => { OnUpLevel(); });
         UIHelper.AddButtonClick(m_btnDayTask, () => { OnTask(); });

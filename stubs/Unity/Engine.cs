@@ -330,7 +330,7 @@ namespace UnityEngine
         /// <summary>Called by `tap` with the screen position of the tapped object (Lean.Touch.LeanTouch.RaiseFingerUp).</summary>
         public static Action<Vector2> TapHandler;
 
-        /// <summary>Runs one frame, then the typed commands with a frame after each, until quit or end of input.</summary>
+        /// <summary>Runs one frame, then the typed commands with a frame after each, until quit or end of input; then quits as a player does (OnApplicationQuit).</summary>
         public static void Run(TextReader input, TextWriter output)
         {
             Frame();
@@ -342,6 +342,7 @@ namespace UnityEngine
                 Frame();
                 output.Flush();
             }
+            if (!quit) RequestQuit();
             output.Flush();
         }
     }
