@@ -20,7 +20,9 @@ public class LoginTests
 
     internal static void SignIn(bool consent)
     {
+        // A fresh start, as a new process: the game's one-time start-up runs again.
         PlayerInfo.Instance.DeleteInstance();
+        typeof(MainEntry).GetField("bInitSuccess", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         Engine.Reset();
         Engine.RegisterScene(0, "Scenes/0");
         Engine.RegisterScene(1, "Scenes/1");
