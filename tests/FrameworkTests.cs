@@ -1,0 +1,26 @@
+// Windows and notifications: a window hears the ids it lists while open, and no longer once closed.
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class FrameworkTests
+{
+    [Fact]
+    public void OpenWindow_HandlesItsNotification_UntilClosed()
+    {
+        Engine.Reset();
+        Engine.ResourcesRoot = Path.Combine(AppContext.BaseDirectory, "Resources");
+        var ui = SingletonForMono<UIManager>.Instance;
+        ui.Startup();
+        var text = ui.OpenWndBy("TipWnd").transform.Find("m_Text").GetComponent<Text>();
+
+        Singleton<ExNotify>.Instance.SendNotification(CLIENT_NOTIFI_ID.TIP_OPEN, "saved");
+        Assert.Equal("saved", text.text);
+
+        ui.CloseWndBy("TipWnd");
+        Singleton<ExNotify>.Instance.SendNotification(CLIENT_NOTIFI_ID.TIP_OPEN, "late");
+        Assert.Equal("saved", text.text);
+    }
+}
