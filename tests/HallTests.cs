@@ -40,4 +40,30 @@ public class HallTests
         Assert.Equal(gold + 10, PlayerInfo.Instance.gold);
         Assert.Empty(GameObject.Find("HallCtrl/PayMange/Pay/Pay_1").GetComponentsInChildren<PayCtrl>());
     }
+
+    [Fact]
+    public void ItemPopup_BuysSecondTable_OnlyWithEnoughGold_AndTheHallSetsItUp()
+    {
+        Assert.True(LoginTests.server.Value);
+        Engine.ResourcesRoot = Path.Combine(AppContext.BaseDirectory, "Resources");
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "buy-test-" + Guid.NewGuid()));
+        LoginTests.SignIn(true);
+        var level = TableManager.Instance.GetPItemLevelData().Single(p => p.item_id == 102 && p.level == 1);
+        SingletonForMono<UIManager>.Instance.OpenWndBy("ItemPopupWnd").GetComponent<UI_ItemPopupLogic>().showDecorate_popup(0, level);
+
+        Engine.Execute("click Canvas/RootC/ItemPopupWnd/m_decorate_popup/buy", TextWriter.Null);
+        Engine.RunSeconds(1);
+        Assert.Equal("金币不足！", GameObject.Find("Canvas/RootC/TipWnd/m_Text").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Single(HallCtrl.Instance.tableManage.TableCtrlList);
+
+        PlayerInfo.Instance.addGold(level.unlock_gold);
+        Engine.RunSeconds(3);
+        Engine.Execute("click Canvas/RootC/ItemPopupWnd/m_decorate_popup/buy", TextWriter.Null);
+        Engine.RunSeconds(2);
+        Assert.Equal(0, PlayerInfo.Instance.gold);
+        Assert.Equal(1, PlayerInfo.Instance.getUseItem(102).level);
+        Assert.Equal(2, HallCtrl.Instance.tableManage.TableCtrlList.Count);
+        Assert.True(GameObject.Find("HallCtrl/Table/Table_1/Table").activeInHierarchy);
+        Assert.Equal(4, HallCtrl.Instance.tableManage.StoolDataList.Count);
+    }
 }

@@ -22,6 +22,7 @@ public class LoginTests
     {
         // A fresh start, as a new process: the game's one-time start-up runs again.
         PlayerInfo.Instance.DeleteInstance();
+        ExNotify.Instance.DeleteInstance();
         typeof(MainEntry).GetField("bInitSuccess", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         Engine.Reset();
         Engine.RegisterScene(0, "Scenes/0");
