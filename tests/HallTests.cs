@@ -13,10 +13,7 @@ public class HallTests
     [Fact]
     public void Visitor_QueuesSitsOrdersIsServedAndPays_TapOnCoinsAddsGold()
     {
-        Assert.True(LoginTests.server.Value);
-        Engine.ResourcesRoot = Path.Combine(AppContext.BaseDirectory, "Resources");
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "hall-test-" + Guid.NewGuid()));
-        LoginTests.SignIn(true);
+        LoginTests.SignInNewPlayer();
 
         // The first-run guide seats a visitor at stool 0; the first spawned one queues and takes stool 1.
         var visitors = HallCtrl.Instance.visitorManage;
@@ -44,10 +41,7 @@ public class HallTests
     [Fact]
     public void ItemPopup_BuysSecondTable_OnlyWithEnoughGold_AndTheHallSetsItUp()
     {
-        Assert.True(LoginTests.server.Value);
-        Engine.ResourcesRoot = Path.Combine(AppContext.BaseDirectory, "Resources");
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "buy-test-" + Guid.NewGuid()));
-        LoginTests.SignIn(true);
+        LoginTests.SignInNewPlayer();
         var level = TableManager.Instance.GetPItemLevelData().Single(p => p.item_id == 102 && p.level == 1);
         SingletonForMono<UIManager>.Instance.OpenWndBy("ItemPopupWnd").GetComponent<UI_ItemPopupLogic>().showDecorate_popup(0, level);
 

@@ -33,14 +33,19 @@ public class LoginTests
         Engine.RunSeconds(3);
     }
 
-    [Fact]
-    public void SignIn_RegistersNewUserThenFindsReturningOne_AndLoadsServerProps()
+    // A new player (own prefs and save folder) signs in against the server stand-in.
+    internal static void SignInNewPlayer()
     {
         Assert.True(server.Value);
         Engine.ResourcesRoot = Path.Combine(AppContext.BaseDirectory, "Resources");
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "login-test-" + Guid.NewGuid()));
-
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid()));
         SignIn(true);
+    }
+
+    [Fact]
+    public void SignIn_RegistersNewUserThenFindsReturningOne_AndLoadsServerProps()
+    {
+        SignInNewPlayer();
         var player = PlayerInfo.Instance;
         Assert.True(player.isRegister);
         Assert.NotEqual("", player.tokenId);
@@ -51,7 +56,6 @@ public class LoginTests
         Assert.Contains("\"101\":1", PlayerPrefs.GetString("restaurant_status"));
 
         string uid = player.user_uid;
-        player.DeleteInstance();
         SignIn(false);
         Assert.False(PlayerInfo.Instance.isRegister);
         Assert.Equal(uid, PlayerInfo.Instance.user_uid);

@@ -11,10 +11,7 @@ public class ViewTests
     [Fact]
     public void EveryWindowView_OpensUnderItsRoot_WithoutErrors()
     {
-        Assert.True(LoginTests.server.Value);
-        Engine.ResourcesRoot = Path.Combine(AppContext.BaseDirectory, "Resources");
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "view-test-" + Guid.NewGuid()));
-        LoginTests.SignIn(true);
+        LoginTests.SignInNewPlayer();
         var ui = SingletonForMono<UIManager>.Instance;
         var log = new StringWriter();
         var stderr = Console.Error;
