@@ -1,6 +1,6 @@
 // Plain stand-in for the Unity player loop: a fixed-step frame loop that calls the lifecycle in
 // Unity's order, resumes coroutines, runs Invoke timers, completes web requests, and reads typed
-// commands (show, click, tap, wait, quit) between frames. Not the engine: nothing is rendered.
+// commands (show, click, tap, type, wait, quit) between frames. Not the engine: nothing is rendered.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -270,12 +270,12 @@ namespace UnityEngine
         static void Show(Transform t, int depth, TextWriter output)
         {
             if (!t.gameObject.active) return;
-            var text = t.GetComponent<UI.Text>();
-            output.WriteLine(new string(' ', depth * 2) + t.name + (text != null ? " \"" + text.text?.Replace("\n", "\\n") + "\"" : ""));
+            string text = t.GetComponent<UI.InputField>()?.text ?? t.GetComponent<UI.Text>()?.text;
+            output.WriteLine(new string(' ', depth * 2) + t.name + (text != null ? " \"" + text.Replace("\n", "\\n") + "\"" : ""));
             foreach (var c in t.children.ToArray()) Show(c, depth + 1, output);
         }
 
-        /// <summary>Runs one typed command (show, click, tap, wait, quit); false for quit.</summary>
+        /// <summary>Runs one typed command (show, click, tap, type, wait, quit); false for quit.</summary>
         public static bool Execute(string line, TextWriter output)
         {
             var parts = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
@@ -306,6 +306,15 @@ namespace UnityEngine
                         if (b != null) b.onClick.Invoke();
                         else if (tg != null) tg.isOn = !tg.isOn;
                         else output.WriteLine("no button or toggle: " + arg);
+                        return true;
+                    }
+                    case "type":
+                    {
+                        // type <path> = <text>: paths may hold spaces, so the split is at the first " = ".
+                        int eq = arg?.IndexOf(" = ") ?? -1;
+                        var field = eq < 0 ? null : FindActive(arg.Substring(0, eq).Trim())?.GetComponent<UI.InputField>();
+                        if (field == null) { output.WriteLine(eq < 0 ? "usage: type <path> = <text>" : "no input field: " + arg.Substring(0, eq).Trim()); return true; }
+                        field.text = arg.Substring(eq + 3);
                         return true;
                     }
                     case "tap":

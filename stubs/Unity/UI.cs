@@ -104,7 +104,9 @@ namespace UnityEngine.UI
     }
     public class InputField : Selectable
     {
-        public string text = "";
+        [SerializeField] string m_Text = "";
+        // As in Unity: null is stored as "".
+        public string text { get => m_Text; set => m_Text = value ?? ""; }
         public class SubmitEvent : UnityEvent<string> { }
         public SubmitEvent onEndEdit = new SubmitEvent(), onValueChanged = new SubmitEvent();
     }
