@@ -47,7 +47,7 @@ public class HallTests
 
         Engine.Execute("click Canvas/RootC/ItemPopupWnd/m_decorate_popup/buy", TextWriter.Null);
         Engine.RunSeconds(1);
-        Assert.Equal("金币不足！", GameObject.Find("Canvas/RootC/TipWnd/m_Text").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("金币不足！", LoginTests.Tip());
         Assert.Single(HallCtrl.Instance.tableManage.TableCtrlList);
 
         PlayerInfo.Instance.addGold(level.unlock_gold);

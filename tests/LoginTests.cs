@@ -1,6 +1,9 @@
 // Sign-in: scene 0 (MainEntry, HttpManager, UILogin) against the server stand-in, run in-process.
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
@@ -9,14 +12,30 @@ using Xunit;
 
 public class LoginTests
 {
+    static string url;
     internal static readonly Lazy<bool> server = new Lazy<bool>(() =>
     {
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:5097");
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        string port = ((IPEndPoint)probe.LocalEndpoint).Port.ToString();
+        probe.Stop();
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", url = "http://127.0.0.1:" + port);
         var main = Assembly.Load("GameServer").EntryPoint;
-        new Thread(() => main.Invoke(null, new object[] { new[] { "5097", Path.Combine(AppContext.BaseDirectory, "Resources", "Config") } })) { IsBackground = true }.Start();
+        new Thread(() => main.Invoke(null, new object[] { new[] { port, Path.Combine(AppContext.BaseDirectory, "Resources", "Config") } })) { IsBackground = true }.Start();
         Thread.Sleep(500);
         return true;
     });
+
+    // Sets the signed-in player's state on the server stand-in, e.g. ("user_add", "propId=102&num=1").
+    internal static string ServerCall(string endpoint, string form)
+    {
+        using var http = new HttpClient();
+        var body = new StringContent(form + "&access_token=" + PlayerInfo.Instance.tokenId, System.Text.Encoding.UTF8, "application/x-www-form-urlencoded");
+        return http.PostAsync(url + "/" + endpoint, body).Result.Content.ReadAsStringAsync().Result;
+    }
+
+    // The text of the tip window (UIHelper.ShowTips).
+    internal static string Tip() => GameObject.Find("Canvas/RootC/TipWnd/m_Text").GetComponent<UnityEngine.UI.Text>().text;
 
     internal static void SignIn(bool consent)
     {
