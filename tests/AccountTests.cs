@@ -1,0 +1,100 @@
+// The player's account windows from the hall: withdrawing red envelopes, the exchange address
+// form, and the profile window with the music switch.
+using System.IO;
+using LitJson;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class AccountTests
+{
+    static void Click(string path)
+    {
+        Engine.Execute("click " + path, TextWriter.Null);
+        Engine.RunSeconds(1);
+    }
+
+    static string TextAt(string path) => GameObject.Find(path).GetComponent<Text>().text;
+
+    // Job: withdraw a red-envelope tier (WhitdrawWnd), refused unbound, refused short, once per tier.
+    [Fact]
+    public void Withdraw_NeedsWeChatAndBalance_PaysTheFirstTierOnce_AndListsTheRecord()
+    {
+        const string wnd = "Canvas/RootB/WhitdrawWnd/";
+        LoginTests.SignInNewPlayer();
+        Click("Canvas/RootA/HallWnd/RedEnvelope/m_withdraw");
+        Click(wnd + "m_btn");
+        Assert.Equal("需要绑定微信哦！", LoginTests.Tip());
+
+        // WeChat bound and 2500 units on the account; the client learns both on its next start.
+        LoginTests.ServerCall("user_info", "openId=x");
+        LoginTests.ServerCall("userAccount_changeAmount", "changeAmount=2500");
+        LoginTests.SignIn(false);
+        Click("Canvas/RootA/HallWnd/RedEnvelope/m_withdraw");
+        Click(wnd + "m_btn");
+        Assert.Equal("余额不足！", LoginTests.Tip());
+
+        // With 3500 units the first tier (3000 units) goes through.
+        PlayerInfo.Instance.addRedPacketNum(1000);
+        Engine.RunSeconds(1);
+        Click(wnd + "m_btn");
+        Assert.Equal("提现成功，优先审批中~请观察微信到账情况!", LoginTests.Tip());
+        Assert.Equal(500, PlayerInfo.Instance.redPacketNum);
+
+        // Opened again: the record lists the payout and the first tier is refused.
+        Click(wnd + "top/m_close");
+        Click("Canvas/RootA/HallWnd/RedEnvelope/m_withdraw");
+        Click(wnd + "top/m_onLog");
+        Assert.Equal("0.3元", TextAt(wnd + "m_log/m_logList/Viewport/m_logContent/m_logItem(Clone)/gold"));
+        Click(wnd + "m_list/Viewport/Content/m_level/itemList/item(Clone)[0]");
+        Assert.Equal("该档位已提现了哦！", LoginTests.Tip());
+        Assert.Equal("已提现", TextAt(wnd + "m_list/Viewport/Content/m_level/itemList/item(Clone)/1/txt"));
+    }
+
+    // Job: save the exchange delivery address (ExchangeWnd); refused empty, shown again after a restart.
+    [Fact]
+    public void ExchangeAddress_RefusedEmpty_SavedWhenFilled_AndShownAgainAfterRestart()
+    {
+        const string form = "Canvas/RootB/ExchangeWnd/m_address/";
+        var fields = new[] { ("name", "张三"), ("phone", "13800000000"), ("province", "广东省"), ("city", "广州市"), ("county", "天河区"), ("address", "体育西路1号") };
+        LoginTests.SignInNewPlayer();
+        Click("Canvas/RootA/HallWnd/m_btnExchange");
+        Click("Canvas/RootB/ExchangeWnd/top/m_addressBtn");
+        Click(form + "m_okBtn");
+        Assert.Equal("请填写收件人信息！", LoginTests.Tip());
+        Engine.RunSeconds(1);
+
+        foreach (var (field, text) in fields)
+            Engine.Execute("type " + form + field + " = " + text, TextWriter.Null);
+        Click(form + "m_okBtn");
+        Assert.Equal("地址保存成功！", LoginTests.Tip());
+
+        LoginTests.SignIn(false);
+        Click("Canvas/RootA/HallWnd/m_btnExchange");
+        Click("Canvas/RootB/ExchangeWnd/top/m_addressBtn");
+        foreach (var (field, text) in fields)
+            Assert.Equal(text, GameObject.Find(form + field).GetComponent<InputField>().text);
+    }
+
+    // Job: the profile window shows the server's name and invite code; the sound button stops and restarts the music.
+    [Fact]
+    public void UserInfo_ShowsNameAndInviteCode_SoundButtonSwitchesMusicOffAndOn()
+    {
+        LoginTests.SignInNewPlayer();
+        var user = JsonMapper.ToObject(LoginTests.ServerCall("user_info", ""));
+        var game = JsonMapper.ToObject(LoginTests.ServerCall("game_info", ""))["data"];
+        Click("Canvas/RootA/HallWnd/mask/m_btnHead");
+        Assert.Equal(user["fullName"].ToString(), TextAt("Canvas/RootB/UserInfoWnd/m_info/name"));
+        Assert.Equal("邀请码:" + game["sharecode"], TextAt("Canvas/RootB/UserInfoWnd/m_info/code"));
+
+        var music = GameObject.Find("BgmManager").GetComponent<AudioSource>();
+        var stopIcon = GameObject.Find("Canvas/RootA/HallWnd/m_soundBtn").transform.Find("stop").gameObject;
+        Assert.True(music.isPlaying);
+        Click("Canvas/RootA/HallWnd/m_soundBtn");
+        Assert.False(music.isPlaying);
+        Assert.True(stopIcon.activeSelf);
+        Click("Canvas/RootA/HallWnd/m_soundBtn");
+        Assert.True(music.isPlaying);
+        Assert.False(stopIcon.activeSelf);
+    }
+}
