@@ -1,8 +1,10 @@
-// The hall (scene 1) after sign-in: a visitor from spawn to payment through the frame loop.
+// The hall (scene 1) after sign-in: a visitor from spawn to payment, buying a table, and the hall's
+// rewards (bar profit, a table's gift, the mammon) through the frame loop.
 using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The engine stand-in is static: test classes run one at a time.
@@ -59,5 +61,110 @@ public class HallTests
         Assert.Equal(2, HallCtrl.Instance.tableManage.TableCtrlList.Count);
         Assert.True(GameObject.Find("HallCtrl/Table/Table_1/Table").activeInHierarchy);
         Assert.Equal(4, HallCtrl.Instance.tableManage.StoolDataList.Count);
+    }
+
+    // Bar profit: the tap on the bar opens its popup only with profit stored; direct and doubled claims.
+    [Fact]
+    public void BarProfit_TapOpensPopupWithProfit_ClaimAddsItOnceOrTwice()
+    {
+        LoginTests.SignInNewPlayer();
+        var hall = SingletonForMono<UserManager>.Instance.Owner.uHall;
+        var ui = SingletonForMono<UIManager>.Instance;
+        Engine.Execute("tap Bar", TextWriter.Null);
+        Engine.RunSeconds(1);
+        Assert.Null(ui.GetWnd("PopupWnd"));
+
+        hall.iProfit = 300;
+        float gold = PlayerInfo.Instance.gold;
+        Engine.Execute("tap Bar", TextWriter.Null);
+        Engine.RunSeconds(1);
+        Assert.Equal("+300", GameObject.Find("Canvas/RootB/PopupWnd/m_batai/gold").GetComponent<Text>().text);
+        Engine.Execute("click Canvas/RootB/PopupWnd/m_batai/m_batai_get", TextWriter.Null);
+        Engine.RunSeconds(1);
+        Assert.Equal(gold + 300, PlayerInfo.Instance.gold);
+        Assert.Equal(0, hall.iProfit);
+        Assert.Null(ui.GetWnd("PopupWnd"));
+
+        hall.iProfit = 300;
+        Engine.Execute("tap Bar", TextWriter.Null);
+        Engine.RunSeconds(1);
+        Engine.Execute("click Canvas/RootB/PopupWnd/m_batai/m_batai_double", TextWriter.Null);
+        Engine.RunSeconds(1);
+        Assert.Equal(gold + 900, PlayerInfo.Instance.gold);
+        Assert.Equal(0, hall.iProfit);
+    }
+
+    // Gift: a table's last meals make it dirty; once its guests leave its gift shows, and the claim
+    // adds gold and hides it.
+    [Fact]
+    public void Gift_ShowsAfterTheTablesMeals_ClaimAddsGoldAndHidesIt()
+    {
+        LoginTests.SignInNewPlayer();
+        // Each stool has had 5 of its 6 meals; the guests at stools 0 and 1 order the sixth.
+        var table = SingletonForMono<UserManager>.Instance.Owner.uHall.Tables[0];
+        table.LeftEatCount = table.RightEatCount = 5;
+        var gift = HallCtrl.Instance.tableManage.GetTable(0).transform.Find("Gift/Root").gameObject;
+        Engine.RunSeconds(8);
+        Engine.Execute("tap HallCtrl/DialogMenu/DialogMenu_0", TextWriter.Null);
+        Engine.Execute("tap HallCtrl/DialogMenu/DialogMenu_1", TextWriter.Null);
+        Engine.RunSeconds(10);
+        Assert.True(table.Dirty);
+        Assert.False(gift.activeSelf);
+        Engine.Execute("tap HallCtrl/Table/Table_0/Table/Gift", TextWriter.Null);
+        Engine.RunSeconds(1);
+        Assert.Null(SingletonForMono<UIManager>.Instance.GetWnd("PopupWnd"));
+
+        Engine.RunSeconds(30);
+        Assert.True(gift.activeSelf);
+        float gold = PlayerInfo.Instance.gold;
+        Engine.Execute("tap HallCtrl/Table/Table_0/Table/Gift", TextWriter.Null);
+        Engine.RunSeconds(1);
+        Engine.Execute("click Canvas/RootB/PopupWnd/m_liwu/m_liwu_btn", TextWriter.Null);
+        Engine.RunSeconds(1);
+        Assert.InRange(PlayerInfo.Instance.gold - gold, 1800, 3199);
+        Assert.False(gift.activeSelf);
+        Assert.False(table.Dirty);
+    }
+
+    // Mammon: the figure walks in once the third table is owned; its claim adds the shown gold and
+    // brings the other figure; past the day's claims it is refused.
+    [Fact]
+    public void Mammon_WalksInWithThirdTable_ClaimAddsGold_UntilTheDaysClaimsAreUsed()
+    {
+        MammonState State(int i) => GameObject.Find("HallCtrl/Mammon/Mammon_" + i).GetComponent<MammonStateCtrl>().eMammonState;
+        LoginTests.SignInNewPlayer();
+        Engine.RunSeconds(5);
+        // One table owned: the figure stays at its start.
+        Assert.Equal(MammonState.eNone, State(0));
+
+        LoginTests.ServerCall("user_add", "propId=102&num=1&propPower=1");
+        LoginTests.ServerCall("user_add", "propId=103&num=1&propPower=1");
+        LoginTests.SignIn(false);
+        // Nine of the day's ten claims used: one is left.
+        SingletonForMono<UserManager>.Instance.Owner.uPop.caishenTimes = 9;
+        Engine.RunSeconds(5);
+        Assert.Equal(MammonState.eEnd, State(0));
+        float gold = PlayerInfo.Instance.gold;
+        Engine.Execute("tap HallCtrl/Mammon/Mammon_0", TextWriter.Null);
+        Engine.RunSeconds(1);
+        string shown = GameObject.Find("Canvas/RootB/PopupWnd/m_caishen/txt").GetComponent<Text>().text;
+        Engine.Execute("click Canvas/RootB/PopupWnd/m_caishen/m_caishen_btn", TextWriter.Null);
+        Engine.RunSeconds(3);
+        Assert.Equal(shown, "+" + (PlayerInfo.Instance.gold - gold));
+        Assert.Equal(MammonState.eNone, State(0));
+        Assert.Equal(MammonState.eEnd, State(1));
+
+        // Closing the other figure's popup brings the first back; its claims for the day are used.
+        gold = PlayerInfo.Instance.gold;
+        Engine.Execute("tap HallCtrl/Mammon/Mammon_1", TextWriter.Null);
+        Engine.RunSeconds(1);
+        Engine.Execute("click Canvas/RootB/PopupWnd/m_close", TextWriter.Null);
+        Engine.RunSeconds(3);
+        Engine.Execute("tap HallCtrl/Mammon/Mammon_0", TextWriter.Null);
+        Engine.RunSeconds(1);
+        Engine.Execute("click Canvas/RootB/PopupWnd/m_caishen/m_caishen_btn", TextWriter.Null);
+        Engine.RunSeconds(1);
+        Assert.Equal("已到达最大次数!", LoginTests.Tip());
+        Assert.Equal(gold, PlayerInfo.Instance.gold);
     }
 }
