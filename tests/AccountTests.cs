@@ -14,8 +14,6 @@ public class AccountTests
         Engine.RunSeconds(1);
     }
 
-    static string TextAt(string path) => GameObject.Find(path).GetComponent<Text>().text;
-
     // Job: withdraw a red-envelope tier (WhitdrawWnd), refused unbound, refused short, once per tier.
     [Fact]
     public void Withdraw_NeedsWeChatAndBalance_PaysTheFirstTierOnce_AndListsTheRecord()
@@ -45,10 +43,10 @@ public class AccountTests
         Click(wnd + "top/m_close");
         Click("Canvas/RootA/HallWnd/RedEnvelope/m_withdraw");
         Click(wnd + "top/m_onLog");
-        Assert.Equal("0.3元", TextAt(wnd + "m_log/m_logList/Viewport/m_logContent/m_logItem(Clone)/gold"));
+        Assert.Equal("0.3元", LoginTests.TextAt(wnd + "m_log/m_logList/Viewport/m_logContent/m_logItem(Clone)/gold"));
         Click(wnd + "m_list/Viewport/Content/m_level/itemList/item(Clone)[0]");
         Assert.Equal("该档位已提现了哦！", LoginTests.Tip());
-        Assert.Equal("已提现", TextAt(wnd + "m_list/Viewport/Content/m_level/itemList/item(Clone)/1/txt"));
+        Assert.Equal("已提现", LoginTests.TextAt(wnd + "m_list/Viewport/Content/m_level/itemList/item(Clone)/1/txt"));
     }
 
     // Job: save the exchange delivery address (ExchangeWnd); refused empty, shown again after a restart.
@@ -84,8 +82,8 @@ public class AccountTests
         var user = JsonMapper.ToObject(LoginTests.ServerCall("user_info", ""));
         var game = JsonMapper.ToObject(LoginTests.ServerCall("game_info", ""))["data"];
         Click("Canvas/RootA/HallWnd/mask/m_btnHead");
-        Assert.Equal(user["fullName"].ToString(), TextAt("Canvas/RootB/UserInfoWnd/m_info/name"));
-        Assert.Equal("邀请码:" + game["sharecode"], TextAt("Canvas/RootB/UserInfoWnd/m_info/code"));
+        Assert.Equal(user["fullName"].ToString(), LoginTests.TextAt("Canvas/RootB/UserInfoWnd/m_info/name"));
+        Assert.Equal("邀请码:" + game["sharecode"], LoginTests.TextAt("Canvas/RootB/UserInfoWnd/m_info/code"));
 
         var music = GameObject.Find("BgmManager").GetComponent<AudioSource>();
         var stopIcon = GameObject.Find("Canvas/RootA/HallWnd/m_soundBtn").transform.Find("stop").gameObject;

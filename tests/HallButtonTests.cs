@@ -10,6 +10,15 @@ public class HallButtonTests
     static UPop Pop => SingletonForMono<UserManager>.Instance.Owner.uPop;
     static int Piles() => GameObject.Find("HallCtrl/PayMange/Pay").GetComponentsInChildren<PayCtrl>().Length;
 
+    // A hall button opens its popup; the popup's ad button, with the day's uses spent, is refused.
+    static void RefusedAtLimit(string hallButton, string popupButton)
+    {
+        Engine.Execute("click " + Hall + hallButton, TextWriter.Null);
+        Engine.Execute("click " + Popup + popupButton, TextWriter.Null);
+        Engine.RunSeconds(0.5f);
+        Assert.Equal("已到达最大次数!", LoginTests.Tip());
+    }
+
     // Solicitation: refused at the daily limit; the ad brings 15 paid visitors (and one more as the popup closes).
     [Fact]
     public void Solicitation_AdAddsFifteenPaidVisitors_RefusedAtDailyLimit()
@@ -19,10 +28,7 @@ public class HallButtonTests
         int charge = uHall.VisitorChargeCount, free = uHall.VisitorFreeCount;
 
         Pop.lankeNumTimes = 20;
-        Engine.Execute("click " + Hall + "m_btnClickSolicitation", TextWriter.Null);
-        Engine.Execute("click " + Popup + "m_lanke/m_lanke_btn", TextWriter.Null);
-        Engine.RunSeconds(0.5f);
-        Assert.Equal("已到达最大次数!", LoginTests.Tip());
+        RefusedAtLimit("m_btnClickSolicitation", "m_lanke/m_lanke_btn");
         Assert.Equal(charge, uHall.VisitorChargeCount);
 
         Pop.lankeNumTimes = 0;
@@ -30,7 +36,7 @@ public class HallButtonTests
         Assert.Equal(charge + 15 + 1, uHall.VisitorChargeCount);
         Assert.Equal(1, Pop.lankeNumTimes);
         Assert.False(SingletonForMono<UIManager>.Instance.CheckWndOpened("PopupWnd"));
-        Assert.Equal("0/15", GameObject.Find(Hall + "m_btnClickSolicitation/Bg/m_TextClick").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("0/15", LoginTests.TextAt(Hall + "m_btnClickSolicitation/Bg/m_TextClick"));
 
         // The hall spends the paid visitors before the day's free ones.
         var visitors = HallCtrl.Instance.visitorManage.VisitorCtrlList;
@@ -51,10 +57,7 @@ public class HallButtonTests
         Assert.Equal(VisitorState.eCallMenu, visitors[1].eVisitorState);
 
         Pop.zizhuTimes = 10;
-        Engine.Execute("click " + Hall + "m_btnAutoService", TextWriter.Null);
-        Engine.Execute("click " + Popup + "m_zizhu/m_zizhu_btn", TextWriter.Null);
-        Engine.RunSeconds(0.5f);
-        Assert.Equal("已到达最大次数!", LoginTests.Tip());
+        RefusedAtLimit("m_btnAutoService", "m_zizhu/m_zizhu_btn");
         Assert.False(PlayerInfo.Instance.isAutoService());
         Assert.Equal(VisitorState.eCallMenu, visitors[1].eVisitorState);
 
@@ -80,10 +83,7 @@ public class HallButtonTests
     {
         LoginTests.SignInNewPlayer();
         Pop.shouyiTimes = 10;
-        Engine.Execute("click " + Hall + "m_btnDoubleRevenue", TextWriter.Null);
-        Engine.Execute("click " + Popup + "m_shouyi/m_shouyi_btn", TextWriter.Null);
-        Engine.RunSeconds(0.5f);
-        Assert.Equal("已到达最大次数!", LoginTests.Tip());
+        RefusedAtLimit("m_btnDoubleRevenue", "m_shouyi/m_shouyi_btn");
         Assert.False(PlayerInfo.Instance.isDouble());
 
         Pop.shouyiTimes = 0;

@@ -4,7 +4,6 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 // The engine stand-in is static: test classes run one at a time.
@@ -78,7 +77,7 @@ public class HallTests
         float gold = PlayerInfo.Instance.gold;
         Engine.Execute("tap Bar", TextWriter.Null);
         Engine.RunSeconds(1);
-        Assert.Equal("+300", GameObject.Find("Canvas/RootB/PopupWnd/m_batai/gold").GetComponent<Text>().text);
+        Assert.Equal("+300", LoginTests.TextAt("Canvas/RootB/PopupWnd/m_batai/gold"));
         Engine.Execute("click Canvas/RootB/PopupWnd/m_batai/m_batai_get", TextWriter.Null);
         Engine.RunSeconds(1);
         Assert.Equal(gold + 300, PlayerInfo.Instance.gold);
@@ -147,7 +146,7 @@ public class HallTests
         float gold = PlayerInfo.Instance.gold;
         Engine.Execute("tap HallCtrl/Mammon/Mammon_0", TextWriter.Null);
         Engine.RunSeconds(1);
-        string shown = GameObject.Find("Canvas/RootB/PopupWnd/m_caishen/txt").GetComponent<Text>().text;
+        string shown = LoginTests.TextAt("Canvas/RootB/PopupWnd/m_caishen/txt");
         Engine.Execute("click Canvas/RootB/PopupWnd/m_caishen/m_caishen_btn", TextWriter.Null);
         Engine.RunSeconds(3);
         Assert.Equal(shown, "+" + (PlayerInfo.Instance.gold - gold));

@@ -34,8 +34,9 @@ public class LoginTests
         return http.PostAsync(url + "/" + endpoint, body).Result.Content.ReadAsStringAsync().Result;
     }
 
-    // The text of the tip window (UIHelper.ShowTips).
-    internal static string Tip() => GameObject.Find("Canvas/RootC/TipWnd/m_Text").GetComponent<UnityEngine.UI.Text>().text;
+    // The text of the Text at a path, and of the tip window (UIHelper.ShowTips).
+    internal static string TextAt(string path) => GameObject.Find(path).GetComponent<UnityEngine.UI.Text>().text;
+    internal static string Tip() => TextAt("Canvas/RootC/TipWnd/m_Text");
 
     internal static void SignIn(bool consent)
     {

@@ -4,7 +4,6 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class StartTests
@@ -56,7 +55,7 @@ public class StartTests
 
         LoginTests.SignIn(false);
         Assert.Equal(10 * perMinute, SingletonForMono<UserManager>.Instance.Owner.uHall.iProfit);
-        Assert.Equal((10 * perMinute).ToString(), GameObject.Find("Bar/CanvasContainer/Canvas/Bg/textGold").GetComponent<Text>().text);
+        Assert.Equal((10 * perMinute).ToString(), LoginTests.TextAt("Bar/CanvasContainer/Canvas/Bg/textGold"));
 
         // Away as long again with the bar nearly full: the bar stops at its limit.
         Engine.Run(new StringReader("quit"), TextWriter.Null);
