@@ -41,6 +41,7 @@ public class HttpManager : MonoBehaviour
         if (Time.time- lastRequestAddPropTime> REQUEST_ADD_PROP_INTERVAL)
         {
             RequestAddPropList();
+            RequestCostPropList();
         }
     }
 
@@ -146,7 +147,7 @@ public class HttpManager : MonoBehaviour
         createTimeStr = createTimeStr.Substring(createTimeStr.Length - 8, 8);
         Dictionary<string,string> data=new Dictionary<string,string>();
         data["userName"] = PlayerInfo.Instance.divceID;
-        data["password"] = PlayerInfo.Instance.divceID;
+        data["password"] = PlayerInfo.Instance.password;
         data["fullName"] = "游客"+createTimeStr;
         string httpUrl = HttpURLManager.Instance.GetHttpURL("user_register");
         Debug.Log("url:" + httpUrl);
@@ -180,7 +181,7 @@ public class HttpManager : MonoBehaviour
     public void RequestGetToken(){
         Dictionary<string,string> data=new Dictionary<string,string>();
         data["username"] = PlayerInfo.Instance.divceID;
-        data["password"] = PlayerInfo.Instance.divceID;
+        data["password"] = PlayerInfo.Instance.password;
         data["grant_type"] = "password";
         
         string httpUrl = HttpURLManager.Instance.GetHttpURL("user_token");
@@ -809,7 +810,7 @@ public class HttpManager : MonoBehaviour
             dict["level"] = level;
         }
         dict["seed"] = StaticFunction.Instance.ConvertDateTimeToInt(System.DateTime.Now);
-        if (Time.time - lastRequestAddPropTime < REQUEST_ADD_PROP_INTERVAL){
+        if (callback == null && Time.time - lastRequestAddPropTime < REQUEST_ADD_PROP_INTERVAL){
             costPropRequestList.Add(dict);
             return;
         }
@@ -1286,7 +1287,7 @@ public class HttpManager : MonoBehaviour
         data.SetJsonType(JsonType.Object);
         string httpUrl = HttpURLManager.Instance.GetHttpURL("sign_gain");
         Debug.Log("url:" + httpUrl);
-        HttpDriver.Instance.JsonDataRequest(HttpRequestType.Post,httpUrl,RequestSignGainSuccess,RequestSignListFailed,data,10,false,callback);
+        HttpDriver.Instance.JsonDataRequest(HttpRequestType.Post,httpUrl,RequestSignGainSuccess,RequestSignGainFailed,data,10,false,callback);
     }
     private void RequestSignGainSuccess(string jsonStr){
         Debug.Log("RequestSignGainSuccess:" + jsonStr);

@@ -13,6 +13,7 @@ using LitJson;
 public class PlayerInfo : Singleton<PlayerInfo>
 {
     public string divceID;
+    public string password;
     public string appId = "1";
     public string appVersion = "1.0.0";
     public string tokenId = "";
@@ -45,10 +46,17 @@ public class PlayerInfo : Singleton<PlayerInfo>
     {
         // 非安卓平台使用保存的设备号, 没有时生成一个并保存
         divceID = PlayerPrefs.GetString("restaurant_divceID");
+        // 账户密码随机生成并保存; 之前以设备号为密码注册的账户沿用设备号
+        password = PlayerPrefs.GetString("restaurant_password", divceID);
         if (divceID == "")
         {
             divceID = System.Guid.NewGuid().ToString("N");
             PlayerPrefs.SetString("restaurant_divceID", divceID);
+        }
+        if (password == "")
+        {
+            password = System.Guid.NewGuid().ToString("N");
+            PlayerPrefs.SetString("restaurant_password", password);
         }
     }
 

@@ -227,10 +227,12 @@ public class StaticFunction
     {
         // publicKey must be an RSAKeyValue XML string. Passing false selects PKCS#1 v1.5 padding,
         // which caps data at the key size in bytes minus 11, so 117 bytes for a 1024-bit key.
-        RSACryptoServiceProvider rsa = new RSACryptoServiceProvider();
-        rsa.FromXmlString(publicKey); //加载公钥
-        byte[] result = rsa.Encrypt(data, false);
-        return result;
+        using (RSACryptoServiceProvider rsa = new RSACryptoServiceProvider())
+        {
+            rsa.FromXmlString(publicKey); //加载公钥
+            byte[] result = rsa.Encrypt(data, false);
+            return result;
+        }
     }
 
     //加密
@@ -267,9 +269,11 @@ public class StaticFunction
         // parameters. Both strings come from the same new key, so they work together with
         // RSAEncrypt and RSADecrypt.
         Dictionary<string, string> dic = new Dictionary<string, string>();
-        RSACryptoServiceProvider rsa = new RSACryptoServiceProvider(); //此为预设长度为1024位的密钥
-        dic.Add("PublicKey", rsa.ToXmlString(false));//获得公钥
-        dic.Add("PrivateKey", rsa.ToXmlString(true));//获得私钥
+        using (RSACryptoServiceProvider rsa = new RSACryptoServiceProvider()) //此为预设长度为1024位的密钥
+        {
+            dic.Add("PublicKey", rsa.ToXmlString(false));//获得公钥
+            dic.Add("PrivateKey", rsa.ToXmlString(true));//获得私钥
+        }
         return dic;
     }
     #endregion

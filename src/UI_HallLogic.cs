@@ -1122,6 +1122,7 @@ public class UI_HallLogic : UI_Hall
             PlayerPrefs.Save();
             string s = "test" + Util.NowUnixTime();
             PlayerPrefs.SetString("restaurant_divceID", s);
+            PlayerPrefs.SetString("restaurant_password", System.Guid.NewGuid().ToString("N"));
             Application.Quit();
         }
     }

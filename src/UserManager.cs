@@ -31,9 +31,9 @@ public class UBase
     public string Name;
 
     /// <summary>
-    /// Holds DateTime.DayOfYear, from 1 to 366; the year is not stored.
+    /// Holds the year times 1000 plus DateTime.DayOfYear, e.g. 2026359 on 25 December 2026.
     /// </summary>
-    public int LastLoginDate;//最后登录年度天数，判断是否是今天登录
+    public int LastLoginDate;//最后登录年份*1000+年度天数，判断是否是今天登录
     public long LastLoginTime;//最后登录时间
     public long LastLogoutTime;//最后求出时间
 
@@ -60,9 +60,8 @@ public class UBase
     /// </summary>
     public bool GetToDay()
     {
-        // Returns true when SetToDay has already run on a day with the same day-of-year number as
-        // today.
-        if (System.DateTime.Now.DayOfYear == LastLoginDate)
+        // Returns true when SetToDay has already run today.
+        if (System.DateTime.Now.Year * 1000 + System.DateTime.Now.DayOfYear == LastLoginDate)
             return true;
         else
             return false;
@@ -73,7 +72,7 @@ public class UBase
     /// </summary>
     public void SetToDay()
     {
-        LastLoginDate = System.DateTime.Now.DayOfYear;
+        LastLoginDate = System.DateTime.Now.Year * 1000 + System.DateTime.Now.DayOfYear;
         // After storing the day, calls UserManager's MaybeChanged so the change is reported.
         SingletonForMono<UserManager>.Instance.MaybeChanged();
     }

@@ -75,10 +75,33 @@ public class LoginTests
         Assert.Null(player.getHaveStaff(202));
         Assert.Contains("\"101\":1", PlayerPrefs.GetString("restaurant_status"));
 
+        string id = player.divceID;
+        Assert.DoesNotContain("access_token", ServerCall("user_token", "grant_type=password&username=" + id + "&password=" + id));
+
         string uid = player.user_uid;
         SignIn(false);
         Assert.False(PlayerInfo.Instance.isRegister);
         Assert.Equal(uid, PlayerInfo.Instance.user_uid);
         Assert.NotNull(PlayerInfo.Instance.GetUserProp(201));
+    }
+
+    // Gold changes inside the 2.5 s window: one with a callback goes at once and gets its reply;
+    // one without waits in the queue and is sent once the window has passed.
+    [Fact]
+    public void GoldChanges_WithACallbackAnswered_InsideTheWindow_QueuedOnesSentAfter()
+    {
+        SignInNewPlayer();
+        long Gold() => (long)LitJson.JsonMapper.ToObject(ServerCall("game_info", ""))["data"]["income"];
+        long gold = Gold();
+        string added = null, cost = null;
+        HttpManager.Instance.RequestAddProp(2, income: 10);
+        HttpManager.Instance.RequestAddProp(2, income: 20, callback: s => added = s);
+        HttpManager.Instance.RequestCostProp(2, income: 4, callback: s => cost = s);
+        HttpManager.Instance.RequestCostProp(2, income: 1);
+        Engine.RunSeconds(1);
+        Assert.NotNull(added);
+        Assert.NotNull(cost);
+        Engine.RunSeconds(3);
+        Assert.Equal(gold + 10 + 20 - 4 - 1, Gold());
     }
 }
