@@ -203,9 +203,10 @@ public class UI_DayClockLogic : UI_DayClock
 
             tempTransform.GetChildByName("red").GetComponent<Button>().onClick.AddListener(() => { onBtn(data); });
         }
-        // The day counter reads the selected task's totalFinishNum, so at least one row must have
-        // set selectTask.
-        int day = int.Parse(taskInfo[selectTask]["totalFinishNum"].ToString());
+        // The day counter reads the selected task's totalFinishNum, or the last task's when every
+        // task is finished and claimed and no row set selectTask.
+        int dayTask = selectTask != -1 ? selectTask : int.Parse(list[list.Count - 1]["id"].ToString());
+        int day = int.Parse(taskInfo[dayTask]["totalFinishNum"].ToString());
         m_day.text =  day + "";
     }
 
@@ -251,10 +252,13 @@ public class UI_DayClockLogic : UI_DayClock
     void taskGain(string jsonStr)
     {
         JsonData jd = JsonMapper.ToObject(jsonStr);
-        // The response names the claimed task, and that task's gain is set to 1 in taskInfo.
+        // The response names the claimed task, and that task's gain is set to 1 in taskInfo; its
+        // row drops its marker, as setTask draws a claimed row.
         int task_id = int.Parse( jd["data"]["taskId"].ToString());
         Transform tempTransform  =  task_ui[task_id.ToString()];
         taskInfo[task_id]["gain"] = 1;
+        tempTransform.GetChildByName("icon2").gameObject.SetActive(false);
+        tempTransform.GetChildByName("icon1").gameObject.SetActive(false);
         UIHelper.ShowTips("领取成功！");
     }
 }

@@ -5,7 +5,7 @@
  * before any tier check runs. Picking a tier swaps its item from the normal child "1" to the
  * selected child "2" and shows the first unmet condition. A withdrawal runs local checks, then a
  * find request and a create request in turn, with isClick blocking repeats until the create reply
- * returns.
+ * returns; a successful create fetches the record again.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -47,9 +47,9 @@ public class UI_WhitdrawLogic : UI_Whitdraw {
     private int lastSelect = 0;
     /// <summary>
     /// Server payout record array; entries carry choose (tier), createTime, totalAmount, payState
-    /// and, on failure, errorCode and errorMsg.
+    /// and, on failure, errorCode and errorMsg; empty until the record reply arrives.
     /// </summary>
-    private JsonData logInfo;
+    private JsonData logInfo = JsonMapper.ToObject("[]");
 
     /// <summary>
     /// Today's and total finished video counts, filled from the task reply before the tier list is
@@ -169,7 +169,7 @@ public class UI_WhitdrawLogic : UI_Whitdraw {
     private void onOpenLog() {
         m_log.gameObject.SetActive(true);
 
-        // Relies on the record reply having arrived; rows are rebuilt every time the log opens.
+        // Shows no record until the record reply has arrived; rows are rebuilt every time the log opens.
         if (logInfo.Count < 1) {
             m_noLog.gameObject.SetActive(true);
             m_logList.gameObject.SetActive(false);
@@ -489,7 +489,7 @@ public class UI_WhitdrawLogic : UI_Whitdraw {
         }
 
         //判断是否是连续提现
-        if (lastSelect != 1 && !isCheakLog(lastSelect - 1)) {
+        if (lastSelect > 1 && !isCheakLog(lastSelect - 1)) {
             UIHelper.ShowTips("请依次提现哦！");
             return;
         }
@@ -515,6 +515,10 @@ public class UI_WhitdrawLogic : UI_Whitdraw {
             return;
         }
 
+        if (level < withdraw_level1) {
+            UIHelper.ShowTips("餐厅等级不足！");
+            return;
+        }
 
         if (video != 0 && videoNum < video) {
             UIHelper.ShowTips("今日观看视频次数不足！");
@@ -564,8 +568,10 @@ public class UI_WhitdrawLogic : UI_Whitdraw {
             return;
         } else {
             UIHelper.ShowTips("提现成功，优先审批中~请观察微信到账情况!");
-            // The update_RedPacket notification is sent only after a successful create.
+            // The update_RedPacket notification is sent only after a successful create, and the
+            // record is fetched again so the daily and once-per-tier checks see this payout.
             Singleton<ExNotify>.Instance.SendNotification(CLIENT_NOTIFI_ID.update_RedPacket);
+            HttpManager.Instance.RequestWithDrawRecord(recordStr => { logInfo = JsonMapper.ToObject(recordStr)["data"]; });
 
             UAndAManager.Instance.showReward(-1, null);
         }

@@ -14,13 +14,18 @@ public class AccountTests
         Engine.RunSeconds(1);
     }
 
-    // Job: withdraw a red-envelope tier (WhitdrawWnd), refused unbound, refused short, once per tier.
+    // Job: withdraw a red-envelope tier (WhitdrawWnd), refused unbound, short or below its level, once per tier and day.
     [Fact]
     public void Withdraw_NeedsWeChatAndBalance_PaysTheFirstTierOnce_AndListsTheRecord()
     {
         const string wnd = "Canvas/RootB/WhitdrawWnd/";
         LoginTests.SignInNewPlayer();
-        Click("Canvas/RootA/HallWnd/RedEnvelope/m_withdraw");
+        // The record is opened before its reply arrives: shown empty, no error.
+        var errors = new StringWriter();
+        Engine.Execute("click Canvas/RootA/HallWnd/RedEnvelope/m_withdraw", TextWriter.Null);
+        Engine.Execute("click " + wnd + "top/m_onLog", errors);
+        Assert.Equal("", errors.ToString());
+        Engine.RunSeconds(1);
         Click(wnd + "m_btn");
         Assert.Equal("需要绑定微信哦！", LoginTests.Tip());
 
@@ -28,16 +33,36 @@ public class AccountTests
         LoginTests.ServerCall("user_info", "openId=x");
         LoginTests.ServerCall("userAccount_changeAmount", "changeAmount=2500");
         LoginTests.SignIn(false);
-        Click("Canvas/RootA/HallWnd/RedEnvelope/m_withdraw");
+        // Withdraw tapped before the record reply arrives: no error.
+        Engine.Execute("click Canvas/RootA/HallWnd/RedEnvelope/m_withdraw", TextWriter.Null);
+        Engine.Execute("click " + wnd + "m_btn", errors);
+        Assert.Equal("", errors.ToString());
+        Engine.RunSeconds(2);
         Click(wnd + "m_btn");
         Assert.Equal("余额不足！", LoginTests.Tip());
 
-        // With 3500 units the first tier (3000 units) goes through.
+        // With 3500 units, a first tier that needs restaurant level 2 is refused at level 1.
         PlayerInfo.Instance.addRedPacketNum(1000);
-        Engine.RunSeconds(1);
+        PlayerInfo.Instance.gameCfg["user_withdraw_level"] = "{\"1\":2,\"2\":2,\"3\":3}";
+        Click(wnd + "top/m_close");
+        Click("Canvas/RootA/HallWnd/RedEnvelope/m_withdraw");
+        Click(wnd + "m_btn");
+        Assert.Equal("餐厅等级不足！", LoginTests.Tip());
+
+        // Needing level 1, the first tier (3000 units) goes through.
+        PlayerInfo.Instance.gameCfg["user_withdraw_level"] = "{\"1\":1,\"2\":2,\"3\":3}";
+        Click(wnd + "top/m_close");
+        Click("Canvas/RootA/HallWnd/RedEnvelope/m_withdraw");
         Click(wnd + "m_btn");
         Assert.Equal("提现成功，优先审批中~请观察微信到账情况!", LoginTests.Tip());
         Assert.Equal(500, PlayerInfo.Instance.redPacketNum);
+
+        // Tapped again in the same panel with the balance for it: today's payout shows the countdown, no request.
+        PlayerInfo.Instance.addRedPacketNum(3000);
+        Engine.RunSeconds(1);
+        Click(wnd + "m_btn");
+        Assert.NotNull(GameObject.Find(wnd + "m_whitdrawTime"));
+        Assert.Equal(3500, PlayerInfo.Instance.redPacketNum);
 
         // Opened again: the record lists the payout and the first tier is refused.
         Click(wnd + "top/m_close");

@@ -36,6 +36,7 @@ public class RewardTests
         Engine.Execute(day1, TextWriter.Null);
         Engine.RunSeconds(1);
         Assert.Equal("领取成功！", LoginTests.Tip());
+        Assert.False(Row("Canvas/RootB/DayClockWnd/m_Content", 0).Find("icon2").gameObject.activeSelf);
         Assert.Contains("\"amount\":3000", LoginTests.ServerCall("userAccount_findAccount1", ""));
 
         Engine.RunSeconds(1);
@@ -43,6 +44,15 @@ public class RewardTests
         Engine.RunSeconds(0.5f);
         Assert.Equal("已领取!", LoginTests.Tip());
         Assert.Contains("\"amount\":3000", LoginTests.ServerCall("userAccount_findAccount1", ""));
+
+        // Seven days signed and every day claimed: the window still shows the day count.
+        LoginTests.ServerCall("task_checkFinishTask", "typeid=1&num=6");
+        for (int d = 2; d <= 7; d++)
+            LoginTests.ServerCall("task_gain" + (2100 + d) + "/0", "");
+        LoginTests.SignIn(false);
+        Engine.Execute("click " + Hall + "m_btnSignIn", TextWriter.Null);
+        Engine.RunSeconds(1);
+        Assert.Equal("7", LoginTests.TextAt("Canvas/RootB/DayClockWnd/m_day"));
     }
 
     // Daily task (TaskWnd): each go on the video task watches one video; at five it turns claimable and its claim adds its red envelope.
