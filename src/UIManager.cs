@@ -336,7 +336,7 @@ public sealed class UIManager : SingletonForMono<UIManager>
                 callback();
             }
         }
-        else
+        else if (!this.mPreloadingMediators.ContainsKey(mediatorName))
         {
             GameObject go = UnityEngine.Object.Instantiate(Resources.Load(string.Format("Windows/{0}", mediatorName))) as GameObject;
             if (go != null)

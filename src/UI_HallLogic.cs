@@ -290,7 +290,7 @@ public class UI_HallLogic : UI_Hall
     }
     /// <summary>
     /// Downloads the avatar as a texture and wraps the whole image in a sprite with a centred pivot
-    /// for the head button. On a network error the existing sprite is kept.
+    /// for the head button. On a network or HTTP error the existing sprite is kept.
     /// </summary>
     IEnumerator DownSprite()
     {
@@ -300,13 +300,14 @@ public class UI_HallLogic : UI_Hall
         yield return wr.SendWebRequest();
         int TEX_SIZE = 1920;
         int TEX_SIZE_H = 1080;
-        if (!wr.isNetworkError)
+        if (!wr.isNetworkError && !wr.isHttpError)
         {
             Texture2D tex11 = new Texture2D(TEX_SIZE, TEX_SIZE_H);
             tex11 = texD1.texture;
             Sprite sprite = Sprite.Create(tex11, new Rect(0f, 0f, tex11.width, tex11.height), new Vector2(0.5f, 0.5f));
             m_btnHead.transform.GetComponent<Image>().sprite = sprite;
         }
+        wr.Dispose();
     }
     /// <summary>
     /// Toggles background music and swaps the "Armature" and "stop" children so the button shows
@@ -409,7 +410,7 @@ public class UI_HallLogic : UI_Hall
         // back explicitly so the button doesn't stay frozen in a mid-animation pose.
         m_btnDoubleRevenue.transform.GetChildByName("red").gameObject.SetActive(false);
         m_btnDoubleRevenue.GetComponent<Animation>().Stop();
-        m_btnDoubleRevenue.transform.localRotation = Quaternion.Euler(new Vector3(1, 1, 1));
+        m_btnDoubleRevenue.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
         m_btnDoubleRevenue.transform.localScale = new Vector3(1, 1, 1);
     }
     /// <summary>
@@ -560,10 +561,11 @@ public class UI_HallLogic : UI_Hall
         Invoke("getTaskStatus", 1f);
         long n = Util.NowUnixTime();
         long t = SingletonForMono<UserManager>.Instance.Owner.uPop.updateTime;
-        // With no stored boost date, this method returns before MaybeChanged and setSoundBtnPos
-        // run.
+        // With no stored boost date, this method places the sound button and returns before
+        // MaybeChanged runs.
         if(t == 0)
         {
+            setSoundBtnPos();
             return;
         }
         DateTime dt2 = System.DateTime.Now;
@@ -969,11 +971,13 @@ public class UI_HallLogic : UI_Hall
         }
     }
     /// <summary>
-    /// For counter types, one unit is deducted and saved before the finish request for task 39 is
-    /// sent. The gold is granted only in checkFinishTask, once the server replies.
+    /// The claim button is hidden until setTask runs again, so a claim is sent once. For counter
+    /// types, one unit is deducted and saved before the finish request for task 39 is sent. The
+    /// gold is granted only in checkFinishTask, once the server replies.
     /// </summary>
     void getTaskGold()
     {
+        m_targetTask.transform.GetChildByName("get").gameObject.SetActive(false);
         if (taskType == 1)
         {
             SingletonForMono<UserManager>.Instance.Owner.uPop.shouyiNum = SingletonForMono<UserManager>.Instance.Owner.uPop.shouyiNum - 1;
@@ -1084,7 +1088,7 @@ public class UI_HallLogic : UI_Hall
         else
         {
             m_btnUpLevel.transform.GetChildByName("Image").GetComponent<Animation>().Stop();
-            m_btnUpLevel.transform.GetChildByName("Image").localRotation = Quaternion.Euler(new Vector3(1, 1, 1));
+            m_btnUpLevel.transform.GetChildByName("Image").localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
             m_btnUpLevel.transform.GetChildByName("Image").localScale = new Vector3(1, 1, 1);
         }
     }

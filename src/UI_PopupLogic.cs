@@ -200,14 +200,18 @@ public class UI_PopupLogic : UI_Popup
     }
 
     /// <summary>
-    /// The window closes whatever the reply code. Gold changes locally only on 200; otherwise the
-    /// server's msg text is shown as a tip.
+    /// The window closes whatever the reply code, except the liwu one (type 7), which closed when
+    /// its ad finished. Gold changes locally only on 200; otherwise the server's msg text is shown
+    /// as a tip.
     /// </summary>
     void addSucceed(string jsonStr)
     {
         JsonData data1 = JsonMapper.ToObject(jsonStr);
         int code = (int)data1["code"];
-        onClose();
+        if (selectType != 7)
+        {
+            onClose();
+        }
         if (code == 200)
         {
             PlayerInfo.Instance.setGold(gold);

@@ -917,15 +917,15 @@ public class UI_RestaurantMgrLogic : UI_RestaurantMgr
 
             // Copied to a local so each closure captures its own staff entry.
             PStaff data = waiterData[j];
-            viewItem.GetComponent<Button>().onClick.AddListener(delegate ()
+            UIHelper.AddButtonClick(viewItem.GetComponent<Button>(), delegate ()
             {
                 onClickWaiter(data);
             });
-            viewItem.GetChildByName("up").GetComponent<Button>().onClick.AddListener(delegate ()
+            UIHelper.AddButtonClick(viewItem.GetChildByName("up").GetComponent<Button>(), delegate ()
             {
                 onClickWaiter(data);
             });
-            viewItem.GetChildByName("buy").GetComponent<Button>().onClick.AddListener(delegate ()
+            UIHelper.AddButtonClick(viewItem.GetChildByName("buy").GetComponent<Button>(), delegate ()
             {
                 onClickWaiter(data);
             });

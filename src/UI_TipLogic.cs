@@ -59,6 +59,8 @@ public class UI_TipLogic : UI_Tip
     private void UpdateContent(string tips)
     {
         m_Text.text = tips;
+        StopAllCoroutines();
+        canvasGroup.alpha = 1;
         StartCoroutine(DelayClose());
     }
 

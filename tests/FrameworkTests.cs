@@ -1,4 +1,5 @@
-// Windows and notifications: a window hears the ids it lists while open, and no longer once closed.
+// Windows and notifications: a window hears the ids it lists while open, and no longer once closed;
+// a preloaded window is parked once.
 using System;
 using System.IO;
 using UnityEngine;
@@ -22,5 +23,21 @@ public class FrameworkTests
         ui.CloseWndBy("TipWnd");
         Singleton<ExNotify>.Instance.SendNotification(CLIENT_NOTIFI_ID.TIP_OPEN, "late");
         Assert.Equal("saved", text.text);
+    }
+
+    // A window preloaded twice: one callback each time, and the one parked instance is the one that opens.
+    [Fact]
+    public void PreloadingAParkedWindowAgain_RunsItsCallbackOnce_AndOpensTheParkedOne()
+    {
+        Engine.Reset();
+        Engine.ResourcesRoot = Path.Combine(AppContext.BaseDirectory, "Resources");
+        var ui = SingletonForMono<UIManager>.Instance;
+        ui.Startup();
+        int calls = 0;
+        ui.CreatePreloadingWnd("TipWnd", () => calls++);
+        var parked = ui.RootA.Find("TipWnd").gameObject;
+        ui.CreatePreloadingWnd("TipWnd", () => calls++);
+        Assert.Equal(2, calls);
+        Assert.Same(parked, ui.OpenWndBy("TipWnd"));
     }
 }

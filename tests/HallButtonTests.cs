@@ -1,7 +1,11 @@
 // The hall's boost buttons (solicitation, auto service, double revenue) through their reward popup,
 // whose ad finishes at once on the server stand-in, and the restaurant manager window.
+using System.Collections;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 using Xunit;
 
 public class HallButtonTests
@@ -100,7 +104,8 @@ public class HallButtonTests
         Assert.Equal(0, Piles());
     }
 
-    // Restaurant manager: a dish before its previous one is refused; buying the second waiter puts Staff_1 in the hall.
+    // Restaurant manager: a dish before its previous one is refused; buying the second waiter puts Staff_1 in the hall,
+    // and its row's buttons still open the popup once.
     [Fact]
     public void RestaurantManager_BuysWaiterIntoHall_RefusesDishBeforeItsPrevious()
     {
@@ -125,5 +130,11 @@ public class HallButtonTests
         Assert.True(GameObject.Find("HallCtrl/Staff/Staff_1").activeInHierarchy);
         Assert.Equal(2, HallCtrl.Instance.staffManage.StaffCtrlList.Count);
         Assert.Contains("\"propId\":202", LoginTests.ServerCall("user_prop", ""));
+
+        // The rows rebuilt after the buy keep one handler on each button, so a tap opens the popup once.
+        var row = GameObject.Find(panel + "m_waiter/Scroll View/Viewport/m_waiter_Content").transform.GetChild(2);
+        Assert.Equal("伙计 Lv.1", row.Find("name").GetComponent<Text>().text);
+        var calls = typeof(UnityEvent).GetField("calls", BindingFlags.NonPublic | BindingFlags.Instance);
+        Assert.Single((IEnumerable)calls.GetValue(row.Find("up").GetComponent<Button>().onClick));
     }
 }

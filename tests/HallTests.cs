@@ -1,5 +1,5 @@
 // The hall (scene 1) after sign-in: a visitor from spawn to payment, buying a table, and the hall's
-// rewards (bar profit, a table's gift, the mammon) through the frame loop.
+// rewards (bar profit, a table's gift, the mammon, the target task's claim) through the frame loop.
 using System;
 using System.IO;
 using System.Linq;
@@ -165,5 +165,24 @@ public class HallTests
         Engine.RunSeconds(1);
         Assert.Equal("已到达最大次数!", LoginTests.Tip());
         Assert.Equal(gold, PlayerInfo.Instance.gold);
+    }
+
+    // Target task: two taps on its claim before the server replies claim it once.
+    [Fact]
+    public void TargetTask_TwoClaimTapsBeforeTheReply_ClaimItOnce()
+    {
+        LoginTests.SignInNewPlayer();
+        const string panel = "Canvas/RootA/HallWnd/m_targetTask/";
+        var pop = SingletonForMono<UserManager>.Instance.Owner.uPop;
+        pop.lankeNum = 1;
+        Engine.Execute("click " + panel + "btn", TextWriter.Null);
+        Engine.RunSeconds(1);
+        float gold = PlayerInfo.Instance.gold;
+        Engine.Execute("click " + panel + "task/get", TextWriter.Null);
+        Engine.Execute("click " + panel + "task/get", TextWriter.Null);
+        Engine.RunSeconds(2);
+        Assert.Equal(0, pop.lankeNum);
+        Assert.Equal(gold + 100, PlayerInfo.Instance.gold);
+        Assert.Equal("购买餐桌2", LoginTests.TextAt(panel + "task/txt"));
     }
 }
