@@ -69,6 +69,8 @@ public class DialogSpeakStaffCtrl : MonoBehaviour
 		{
 			return;
 		}
+		// Hide is this bubble's only coroutine; an earlier one still waiting must not hide the new show.
+		StopAllCoroutines ();
 
 		if (notification.NotifyID == CLIENT_NOTIFI_ID.COOK_END) 
 		{

@@ -1,7 +1,7 @@
 /*
  * Keeps a list of stools whose visitors have ordered and rotates visitor speech among them.
  * DIALOG_MENU_HIDE adds a stool index, and VISITOR_EAT_FOOD removes the stool of the visitor who
- * is eating, found through HallCtrl's visitor list. Adding the first entry starts RandomSpeak.
+ * is eating, found through HallCtrl's visitor list. An add while no chain runs starts RandomSpeak.
  * RandomSpeak makes a random listed stool's bubble speak and passes itself as the callback, so
  * speech continues until the list is empty.
  */
@@ -18,6 +18,10 @@ public class DialogSpeakVisitorManage : MonoBehaviour
     /// and Remove drops one occurrence.
     /// </summary>
     public List<int> VisitorOrderMenuList;
+    /// <summary>
+    /// True while a chain has a Speak pending, whose callback carries it on.
+    /// </summary>
+    private bool isSpeaking;
 
     void Awake()
     {
@@ -71,9 +75,9 @@ public class DialogSpeakVisitorManage : MonoBehaviour
     public void AddVisitorOrderMenu(int stool_data_index)
     {
         VisitorOrderMenuList.Add(stool_data_index);
-        // Only the step from zero to one entry starts a chain; later adds join the chain already
-        // running.
-        if (VisitorOrderMenuList.Count == 1)
+        // Only an add with no chain running starts one; later adds join the chain already
+        // running, even one whose list emptied while its Speak was pending.
+        if (!isSpeaking)
         {
             RandomSpeak();
         }
@@ -87,7 +91,8 @@ public class DialogSpeakVisitorManage : MonoBehaviour
     public void RandomSpeak()
     {
         // An empty list ends the chain, because no further Speak call is made.
-        if (VisitorOrderMenuList.Count > 0)
+        isSpeaking = VisitorOrderMenuList.Count > 0;
+        if (isSpeaking)
         {
             DialogSpeakVisitorCtrls[VisitorOrderMenuList[UnityEngine.Random.Range(0, VisitorOrderMenuList.Count)]].Speak(RandomSpeak);
         }

@@ -109,9 +109,11 @@ public class ExNotify : Singleton<ExNotify>
             NotifyArgs e = new NotifyArgs();
             e.NotifyID = notifyID;
             e.Args = arg;
-            for (int index = 0; index < list.Count; index++)
+            // A copy is walked, so a listener that unregisters during this send makes the loop
+            // skip no other listener.
+            foreach (NotifyContext context in list.ToArray())
             {
-                list[index].Callback(e);
+                context.Callback(e);
             }
         }
     }

@@ -101,14 +101,14 @@ public class StaffManage : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Assigns at most one ticket per call, to the first idle waiter in list order. If the queue is
-	/// empty, GetMenuCtrl returns null and reading iMenuIndex in the log line throws.
+	/// Assigns at most one ticket per call, to the first idle waiter in list order. With the queue
+	/// empty no waiter is given anything.
 	/// </summary>
 	public void NotifyStaffWalkMenu()
 	{
 		foreach(StaffCtrl item in StaffCtrlList)
 		{
-			if (item.eStaffState == StaffState.eIdle)
+			if (item.eStaffState == StaffState.eIdle && MenuCtrlQueue.Count > 0)
 			{
 				MenuCtrl pMenuCtrl = GetMenuCtrl();
 				Debug.Log("接单啦~~~ " +  pMenuCtrl.iMenuIndex + "  状态：" + item.eStaffState + " 索引：" + item.iPosIndex);

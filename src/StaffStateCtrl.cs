@@ -53,7 +53,7 @@ public class StaffStateCtrl : MonoBehaviour
     public int iMenuId = -1;
 
     /// <summary>
-    /// Slot in staffManage.StaffCtrlList that GetStaffCtrl reads.
+    /// Position slot of this waiter, as StaffCtrl.iPosIndex.
     /// </summary>
     public int iPosIndex;
     /// <summary>
@@ -273,11 +273,12 @@ public class StaffStateCtrl : MonoBehaviour
     }
 
     /// <summary>
-    /// Reads StaffCtrlList at the iPosIndex set in Init, so that slot must exist.
+    /// The StaffCtrl on this waiter's own object; StaffCtrlList holds only owned waiters, so its
+    /// order need not follow the position slots.
     /// </summary>
     public StaffCtrl GetStaffCtrl()
     {
-        return SingletonForMono<HallCtrl>.Instance.staffManage.StaffCtrlList[iPosIndex];
+        return transform.GetComponent<StaffCtrl>();
     }
 
     /// <summary>

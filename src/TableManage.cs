@@ -136,6 +136,8 @@ public class TableManage : MonoBehaviour
                     StoolIndexQueue.Enqueue(kv.Value.iStoolDataIndex);
                 }
             }
+            // Emptied, so a later hide does not enqueue these seats again.
+            StoolLockDic[iTableIndex].Clear();
 			// The saved table is cleared only after its parked seats have been re-enqueued.
 			SingletonForMono<UserManager>.Instance.Owner.uHall.Tables[iTableIndex].ClearTable();
 			SingletonForMono<UserManager>.Instance.MaybeChanged();

@@ -23,4 +23,17 @@ public class FrameworkTests
         Singleton<ExNotify>.Instance.SendNotification(CLIENT_NOTIFI_ID.TIP_OPEN, "late");
         Assert.Equal("saved", text.text);
     }
+
+    [Fact]
+    public void SendNotification_ListenerThatUnregistersItself_SkipsNoOtherListener()
+    {
+        var notify = new ExNotify();
+        object first = new object(), second = new object();
+        int heard = 0;
+        notify.RegisterNotify(CLIENT_NOTIFI_ID.TIP_OPEN, n => notify.UnRegisterNotify(CLIENT_NOTIFI_ID.TIP_OPEN, first), first);
+        notify.RegisterNotify(CLIENT_NOTIFI_ID.TIP_OPEN, n => heard++, second);
+
+        notify.SendNotification(CLIENT_NOTIFI_ID.TIP_OPEN, "once");
+        Assert.Equal(1, heard);
+    }
 }

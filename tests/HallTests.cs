@@ -166,4 +166,61 @@ public class HallTests
         Assert.Equal("已到达最大次数!", LoginTests.Tip());
         Assert.Equal(gold, PlayerInfo.Instance.gold);
     }
+
+    // Waiters: the one owned waiter in slot 1 takes an order; a call with no ticket waiting leaves him idle.
+    [Fact]
+    public void Waiter_OwnedOnlyInSlotOne_TakesTheOrder_NoTicketLeavesHimIdle()
+    {
+        LoginTests.SignInNewPlayer();
+        // The player owns the slot-1 waiter and not the slot-0 one (power 0 is no level).
+        LoginTests.ServerCall("user_add", "propId=201&num=0&propPower=-1");
+        LoginTests.ServerCall("user_add", "propId=202&num=1&propPower=1");
+        LoginTests.SignIn(false);
+        var waiter = HallCtrl.Instance.staffManage.StaffCtrlList.Single();
+        Assert.Equal(1, waiter.iPosIndex);
+        HallCtrl.Instance.staffManage.NotifyStaffWalkMenu();
+        Assert.Equal(StaffState.eIdle, waiter.eStaffState);
+
+        Engine.RunSeconds(8);
+        Engine.Execute("tap HallCtrl/DialogMenu/DialogMenu_0", TextWriter.Null);
+        Engine.RunSeconds(1);
+        Assert.Equal(StaffState.eBusy, waiter.eStaffState);
+    }
+
+    // Seats: a seat that the first gift claim put back in the queue is not queued again by the next claim.
+    [Fact]
+    public void GiftClaimedTwice_QueuesTheFreedSeatOnce()
+    {
+        LoginTests.SignInNewPlayer();
+        var tables = HallCtrl.Instance.tableManage;
+        var table = SingletonForMono<UserManager>.Instance.Owner.uHall.Tables[0];
+        // The guest at stool 0 leaves a dirty table, and its gift is claimed.
+        table.Dirty = true;
+        ExNotify.Instance.SendNotification(CLIENT_NOTIFI_ID.VISITOR_EAT_OVER, tables.StoolDataList[0]);
+        ExNotify.Instance.SendNotification(CLIENT_NOTIFI_ID.GIFT_HIDE, 0);
+        // The table turns dirty again while stool 0 still waits in the queue; that gift is claimed too.
+        table.Dirty = true;
+        ExNotify.Instance.SendNotification(CLIENT_NOTIFI_ID.GIFT_HIDE, 0);
+        Assert.Equal(1, tables.StoolIndexQueue.Count(i => i == 0));
+    }
+
+    // Visitor speech: an order added back while the emptied list's line is still pending joins that
+    // chain, so no second chain shows the bubble between its lines.
+    [Fact]
+    public void VisitorSpeech_OrderBackWhileALineIsPending_StartsNoSecondChain()
+    {
+        LoginTests.SignInNewPlayer();
+        var speak = GameObject.Find("DialogSpeakVisitor").GetComponent<DialogSpeakVisitorManage>();
+        var bubble = speak.transform.Find("Speak_0/Bg").gameObject;
+        // Stool 0's line shows from 2 s to 4 s, then the next one from 6 s.
+        speak.AddVisitorOrderMenu(0);
+        Engine.RunSeconds(0.5f);
+        speak.DelVisitorOrderMenu(0);
+        Engine.RunSeconds(2);
+        speak.AddVisitorOrderMenu(0);
+        Engine.RunSeconds(2.5f);
+        Assert.False(bubble.activeSelf);
+        Engine.RunSeconds(1.5f);
+        Assert.True(bubble.activeSelf);
+    }
 }
