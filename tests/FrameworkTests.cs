@@ -40,4 +40,18 @@ public class FrameworkTests
         Assert.Equal(2, calls);
         Assert.Same(parked, ui.OpenWndBy("TipWnd"));
     }
+
+    // A listener that unregisters itself while a notification is sent: the next one still hears it.
+    [Fact]
+    public void SendNotification_ListenerThatUnregistersItself_SkipsNoOtherListener()
+    {
+        var notify = new ExNotify();
+        object first = new object(), second = new object();
+        int heard = 0;
+        notify.RegisterNotify(CLIENT_NOTIFI_ID.TIP_OPEN, n => notify.UnRegisterNotify(CLIENT_NOTIFI_ID.TIP_OPEN, first), first);
+        notify.RegisterNotify(CLIENT_NOTIFI_ID.TIP_OPEN, n => heard++, second);
+
+        notify.SendNotification(CLIENT_NOTIFI_ID.TIP_OPEN, "once");
+        Assert.Equal(1, heard);
+    }
 }
