@@ -1,5 +1,5 @@
 // Windows and notifications: a window hears the ids it lists while open, and no longer once closed;
-// a preloaded window is parked once.
+// a preloaded window is parked once; a listener that unregisters mid-send skips no other.
 using System;
 using System.IO;
 using UnityEngine;

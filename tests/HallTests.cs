@@ -1,5 +1,6 @@
 // The hall (scene 1) after sign-in: a visitor from spawn to payment, buying a table, and the hall's
-// rewards (bar profit, a table's gift, the mammon, the target task's claim) through the frame loop.
+// rewards (bar profit, a table's gift, the mammon, the target task's claim) through the frame loop;
+// waiters, freed seats and visitor speech.
 using System;
 using System.IO;
 using System.Linq;
