@@ -223,23 +223,22 @@ public class Util
     {
         // Paths are collected with forward slashes. The recursive walk already skips .meta files
         // and the flat listing does not, but the default exclude covers both.
-        List<string> ret = new List<string>();
-        ret.Clear();
+        List<string> paths = new List<string>();
+        paths.Clear();
         if (recursive)
         {
-            RecursivePath(from, ret);
+            RecursivePath(from, paths);
         }
         else
         {
-            string[] dirs = Directory.GetFiles(from);
-            for (int i = 0; i < dirs.Length; ++i)
+            string[] files = Directory.GetFiles(from);
+            for (int i = 0; i < files.Length; ++i)
             {
-                string add = dirs[i].Replace('\\', '/');
-                ret.Add(add);
+                paths.Add(files[i].Replace('\\', '/'));
             }
         }
 
-        if (ret.Count == 0) return;
+        if (paths.Count == 0) return;
 
         string[] includeSplited = null;
         if (!string.IsNullOrEmpty(include))
@@ -252,55 +251,55 @@ public class Util
         {
             excludeSplited = exclude.Split('|');
         }
-        for (int i = 0; i < ret.Count; ++i)
+        for (int i = 0; i < paths.Count; ++i)
         {
-            string file = ret[i];
+            string file = paths[i];
 
             // include keeps a path only if it contains at least one of its fragments; exclude then
             // drops the path if it contains any of its fragments. Matching is a substring test on
             // the whole path, so ".meta" also matches a folder named "x.metadata".
             if (includeSplited != null)
             {
-                bool flag = false;
+                bool included = false;
                 for (int j = 0; j < includeSplited.Length; ++j)
                 {
                     if (file.IndexOf(includeSplited[j]) >= 0)
                     {
-                        flag = true;
+                        included = true;
                         break;
                     }
                 }
-                if (!flag) continue;
+                if (!included) continue;
             }
             if (excludeSplited != null)
             {
-                bool flag = false;
+                bool excluded = false;
                 for (int j = 0; j < excludeSplited.Length; ++j)
                 {
                     if (file.IndexOf(excludeSplited[j]) >= 0)
                     {
-                        flag = true;
+                        excluded = true;
                         break;
                     }
                 }
-                if (flag) continue;
+                if (excluded) continue;
             }
 
             // The target comes from replacing from with to in the source path. With from "/data/b"
             // and to "/data/a", "/data/b/x/y.ab" becomes "/data/a/x/y.ab". from must use forward
             // slashes to match the collected paths.
-            string src = file.Replace(from, to);
-            string fileDir = Path.GetDirectoryName(src);
+            string dest = file.Replace(from, to);
+            string fileDir = Path.GetDirectoryName(dest);
             if (!Directory.Exists(fileDir))
             {
                 Directory.CreateDirectory(fileDir);
             }
             // An existing target file is deleted and replaced.
-            if (File.Exists(src))
+            if (File.Exists(dest))
             {
-                File.Delete(src);
+                File.Delete(dest);
             }
-            File.Copy(file, src, true);
+            File.Copy(file, dest, true);
         }
     }
 
@@ -322,14 +321,14 @@ public class Util
     {
         // Depth-first: the files at each level are added before descending into its subfolders.
         // The .meta test is exact and case-sensitive.
-        string[] dirs = Directory.GetFiles(path);
+        string[] files = Directory.GetFiles(path);
         string[] directories = Directory.GetDirectories(path);
-        int length = dirs.Length;
+        int length = files.Length;
         for (int i = 0; i < length; i++)
         {
-            if (!Path.GetExtension(dirs[i]).Equals(".meta"))
+            if (!Path.GetExtension(files[i]).Equals(".meta"))
             {
-                fileList.Add(dirs[i].Replace('\\', '/'));
+                fileList.Add(files[i].Replace('\\', '/'));
             }
         }
         length = directories.Length;
@@ -466,13 +465,13 @@ public class Util
             // Fits the longer side. A tall sprite gets height destHeight, and any other sprite,
             // square included, gets width destWidth; the other side keeps the sprite's ratio, so
             // 200×100 into 80×80 gives 80×40.
-            float heightwithwidthratio = (float)Icon.sprite.rect.height / Icon.sprite.rect.width;
+            float heightwithwidthratio = Icon.sprite.rect.height / Icon.sprite.rect.width;
             float currentWidth = destHeight / heightwithwidthratio;
             Icon.rectTransform.sizeDelta = new Vector2(currentWidth, destHeight);
         }
         else
         {
-            float widthwithheightratio = (float)Icon.sprite.rect.width / Icon.sprite.rect.height;
+            float widthwithheightratio = Icon.sprite.rect.width / Icon.sprite.rect.height;
             float currentHeight = destWidth / widthwithheightratio;
             Icon.rectTransform.sizeDelta = new Vector2(destWidth, currentHeight);
         }
