@@ -11,16 +11,16 @@ public static class CustomExtendMethod
     {
         for (int i = 0; i < parent.childCount; i++)
         {
-            Transform _childTf = parent.GetChild(i);
-            if (_childTf.name == childName)
+            Transform child = parent.GetChild(i);
+            if (child.name == childName)
             {
-                return _childTf;
+                return child;
             }
             //递归调用自身继续查找
-            Transform _childTf1 = _childTf.GetChildByName(childName);
-            if (_childTf1 != null)
+            Transform found = child.GetChildByName(childName);
+            if (found != null)
             {
-                return _childTf1;
+                return found;
             }
         }
         return null;

@@ -53,12 +53,12 @@ public class ResourceManager
 
     public GameObject LoadGameObject(string dir)
     {
-        GameObject o = Resources.Load<GameObject>(dir);
+        GameObject go = Resources.Load<GameObject>(dir);
         // A failed load (Resources.Load returns null) is still stored, so later GetObject calls
         // return null from the cache without retrying; calling LoadGameObject directly loads
         // again.
-        objectDic[dir] = o;
-        return o;
+        objectDic[dir] = go;
+        return go;
     }
 
     public Sprite GetSprite(string dir)
@@ -74,9 +74,9 @@ public class ResourceManager
     public Sprite LoadSprite(string dir)
     {
         // Sprites follow the same rule: a null result is cached under its path.
-        Sprite os = Resources.Load<Sprite>(dir);
-        spriteDic[dir] = os;
-        return os;
+        Sprite sprite = Resources.Load<Sprite>(dir);
+        spriteDic[dir] = sprite;
+        return sprite;
     }
 
     public Texture GetTexture(string dir)
@@ -92,9 +92,9 @@ public class ResourceManager
     public Texture LoadTexture(string dir)
     {
         // A missing texture is cached as null, just like the other types.
-        Texture ot = Resources.Load<Texture>(dir);
-        textureDic[dir] = ot;
-        return ot;
+        Texture texture = Resources.Load<Texture>(dir);
+        textureDic[dir] = texture;
+        return texture;
     }
 
     public TextAsset GetTextAsset(string dir)
@@ -111,9 +111,9 @@ public class ResourceManager
     {
         // Text assets are cached the same way; calling LoadTextAsset again reloads and replaces
         // the entry.
-        TextAsset to = Resources.Load<TextAsset>(dir);
-        textAssetDic[dir] = to;
-        return to;
+        TextAsset textAsset = Resources.Load<TextAsset>(dir);
+        textAssetDic[dir] = textAsset;
+        return textAsset;
     }
 
     public Material GetMaterial(string dir)
@@ -129,8 +129,8 @@ public class ResourceManager
     public Material LoadMaterial(string dir)
     {
         // Materials follow the same cache-and-overwrite rule as the other asset types.
-        Material to = Resources.Load<Material>(dir);
-        materialDic[dir] = to;
-        return to;
+        Material material = Resources.Load<Material>(dir);
+        materialDic[dir] = material;
+        return material;
     }
 }
