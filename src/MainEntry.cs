@@ -19,7 +19,7 @@ public class MainEntry : SingletonForMono<MainEntry>
           {
                bInitSuccess = true;
                Debug.Log("开始游戏初始化");
-               Application.targetFrameRate = 60;
+               Application.targetFrameRate = Const.NORMAL_FRAMERATE;
                Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
                Debug.Log("开启单例");
@@ -41,20 +41,20 @@ public class MainEntry : SingletonForMono<MainEntry>
           // when none is saved yet.
           if(PlayerPrefs.GetString("restaurant_status") == "")
           {
-               List<PItem> arr = TableManager.Instance.GetPItemData();
-               Dictionary<string, int> dtArr = new Dictionary<string, int>();
-               for(int i=0;i< arr.Count;i++)
+               List<PItem> items = TableManager.Instance.GetPItemData();
+               Dictionary<string, int> itemPowers = new Dictionary<string, int>();
+               for(int i=0;i< items.Count;i++)
                {
-                    var xobj = PlayerInfo.Instance.GetUserProp(arr[i].id);
+                    var prop = PlayerInfo.Instance.GetUserProp(items[i].id);
                     // Items the player doesn't own give no prop data and are left out.
-                    if(xobj != null)
+                    if(prop != null)
                     {
-                         var power = int.Parse(xobj["power"].ToString());
-                         dtArr[arr[i].id.ToString()] = power;
+                         var power = int.Parse(prop["power"].ToString());
+                         itemPowers[items[i].id.ToString()] = power;
                     }
                }
 
-               string info = JsonMapper.ToJson(dtArr);
+               string info = JsonMapper.ToJson(itemPowers);
                
                PlayerPrefs.SetString("restaurant_status", info);
           }

@@ -65,24 +65,24 @@ public class UILogin : MonoBehaviour
     private void init(string jsonStr)
     {
         UnityEngine.Debug.Log("++++++++" + jsonStr);
-        JsonData obj = JsonMapper.ToObject(jsonStr);
+        JsonData json = JsonMapper.ToObject(jsonStr);
 
         // A non-200 code or missing data skips the version check and goes on to the consent and
         // login path.
-        if (int.Parse(obj["code"].ToString()) == 200 && obj.ContainsKey("data"))
+        if (int.Parse(json["code"].ToString()) == 200 && json.ContainsKey("data"))
         {
-            bool forceState = bool.Parse(obj["data"]["forceState"].ToString());
-            int subVersion = int.Parse(obj["data"]["subVersion"].ToString());
-            int version = int.Parse(obj["data"]["version"].ToString());
-            string[] vStr = PlayerInfo.Instance.appVersion.Split('.');
+            bool forceState = bool.Parse(json["data"]["forceState"].ToString());
+            int subVersion = int.Parse(json["data"]["subVersion"].ToString());
+            int version = int.Parse(json["data"]["version"].ToString());
+            string[] versionParts = PlayerInfo.Instance.appVersion.Split('.');
             // The three version parts are joined as digits: parts 1, 2 and 3 give 123, compared
             // with the server's number.
-            int v = int.Parse(vStr[0] + vStr[1] + vStr[2]);
+            int localVersion = int.Parse(versionParts[0] + versionParts[1] + versionParts[2]);
 
-            if (version > v)
+            if (version > localVersion)
             {
                 CustomExtendMethod.GetChildByName(transform, "version").gameObject.SetActive(true);
-                url = obj["data"]["downloadFile"].ToString();
+                url = json["data"]["downloadFile"].ToString();
                 // Returning here keeps login from starting while the update panel is shown.
                 return;
             }
