@@ -1132,7 +1132,7 @@ public class HttpManager : MonoBehaviour
     /// <summary>
     /// 请求任务列表
     /// </summary>
-    public void RequestTaskList(int pageNo,int pageSize,List<int> typeids,bool b,UnityAction<string> callback = null){
+    public void RequestTaskList(int pageNo,int pageSize,List<int> typeids,bool withToken,UnityAction<string> callback = null){
         JsonData data = new JsonData();
         data["pageNo"] = pageNo;
         data["pageSize"] = pageSize;
@@ -1141,7 +1141,7 @@ public class HttpManager : MonoBehaviour
         }
         string httpUrl = HttpURLManager.Instance.GetHttpURL("task_list");
         Debug.Log("url:" + httpUrl);
-        HttpDriver.Instance.JsonDataRequest(HttpRequestType.Post, httpUrl, RequestTaskListSuccess, RequestTaskListFailed, data, 10, b, callback);
+        HttpDriver.Instance.JsonDataRequest(HttpRequestType.Post, httpUrl, RequestTaskListSuccess, RequestTaskListFailed, data, 10, withToken, callback);
     }
     private void RequestTaskListSuccess(string jsonStr){
         Debug.Log("RequestTaskListSuccess:"+jsonStr);
@@ -1153,14 +1153,14 @@ public class HttpManager : MonoBehaviour
     /// <summary>
     /// 请求任务详情
     /// </summary>
-    public void RequestTaskDetail(int pageNo,int pageSize,List<int> typeids,bool b,UnityAction<string> callback = null){
+    public void RequestTaskDetail(int pageNo,int pageSize,List<int> typeids,bool withToken,UnityAction<string> callback = null){
         JsonData data = new JsonData();
         data["pageNo"] = pageNo;
         data["pageSize"] = pageSize;
         data["typeids"] = StaticFunction.Instance.GetJsonDataArrayFromList(typeids);
         string httpUrl = HttpURLManager.Instance.GetHttpURL("task_detail");
         Debug.Log("url:" + httpUrl);
-        HttpDriver.Instance.JsonDataRequest(HttpRequestType.Post, httpUrl, RequestTaskDetailSuccess, RequestTaskDetailFailed, data, 10, b, callback);
+        HttpDriver.Instance.JsonDataRequest(HttpRequestType.Post, httpUrl, RequestTaskDetailSuccess, RequestTaskDetailFailed, data, 10, withToken, callback);
     }
     private void RequestTaskDetailSuccess(string jsonStr){
         Debug.Log("RequestTaskDetailSuccess:"+jsonStr);

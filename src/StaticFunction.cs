@@ -42,10 +42,10 @@ public class StaticFunction
     {
         List<int> list = new List<int>();
         string tmp = s.Remove(0, 1);
-        string[] letters = tmp.Remove(tmp.Length - 1, 1).Split(',');
-        for (int i = 0; i < letters.Length; i++)
+        string[] parts = tmp.Remove(tmp.Length - 1, 1).Split(',');
+        for (int i = 0; i < parts.Length; i++)
         {
-            list.Add(int.Parse(letters[i]));
+            list.Add(int.Parse(parts[i]));
         }
         return list;
     }

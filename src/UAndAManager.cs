@@ -270,8 +270,8 @@ public class UAndAManager : MonoBehaviour
 
         // float.Parse followed by the int cast drops the fraction, so "12.9" is stored as 12; text
         // that isn't a number throws after the callback has already run.
-        int e =(int)float.Parse(ecpm, System.Globalization.CultureInfo.InvariantCulture);
-        PlayerInfo.Instance.ecpmList.Add(e);
+        int ecpmValue =(int)float.Parse(ecpm, System.Globalization.CultureInfo.InvariantCulture);
+        PlayerInfo.Instance.ecpmList.Add(ecpmValue);
             HttpManager.Instance.RequestUserEcpm();
       
 
