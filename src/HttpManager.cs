@@ -30,7 +30,7 @@ public class HttpManager : MonoBehaviour
     void Start()
     {
         if (Application.platform == RuntimePlatform.Android){
-            PlayerInfo.Instance.divceID = GetDivceID();
+            PlayerInfo.Instance.divceID = GetDeviceID();
         }
         uiLogin.GetComponent<UILogin>().checkVersion();
     }
@@ -52,9 +52,9 @@ public class HttpManager : MonoBehaviour
         RequestUserFind();
     }
 
-    private string GetDivceID(){
+    private string GetDeviceID(){
         string deviceID = "";
-        string divceID_str = "";
+        string savedID = "";
         using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
             using(AndroidJavaObject obj = jc.GetStatic<AndroidJavaObject>("currentActivity")){
@@ -63,9 +63,9 @@ public class HttpManager : MonoBehaviour
             }
         }
         
-         divceID_str = PlayerPrefs.GetString("restaurant_divceID");
-        if (divceID_str != ""){
-            deviceID = divceID_str;
+         savedID = PlayerPrefs.GetString("restaurant_divceID");
+        if (savedID != ""){
+            deviceID = savedID;
         }
         Debug.Log("deviceID"+deviceID);
         return deviceID;
