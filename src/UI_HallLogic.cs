@@ -163,10 +163,10 @@ public class UI_HallLogic : UI_Hall
             // the icon to FlyIconManager. An amount of zero or less skips the fly-in but still
             // refreshes the text. Args must print as an integer or int.Parse throws.
             Invoke("playGold", 1.5f);
-            int n = int.Parse(notification.Args.ToString());
-            if(n > 0)
+            int amount = int.Parse(notification.Args.ToString());
+            if(amount > 0)
             {
-                flyGold(n);
+                flyGold(amount);
             }
         }
         else if(notification.NotifyID == CLIENT_NOTIFI_ID.update_RedPacket)
@@ -189,10 +189,10 @@ public class UI_HallLogic : UI_Hall
         {
             // Same flow as update_gold, but for the cash-reward balance and its own fly icon.
             Invoke("playRedEnvelope", 1.5f);
-            int n = int.Parse(notification.Args.ToString());
-            if(n > 0)
+            int amount = int.Parse(notification.Args.ToString());
+            if(amount > 0)
             {
-                flyRedEnvelope(n);
+                flyRedEnvelope(amount);
             }
         }
         else if(notification.NotifyID == CLIENT_NOTIFI_ID.buy_decorate || notification.NotifyID == CLIENT_NOTIFI_ID.buy_menu || notification.NotifyID == CLIENT_NOTIFI_ID.BUY_STAFF || notification.NotifyID == CLIENT_NOTIFI_ID.up_waiter || notification.NotifyID == CLIENT_NOTIFI_ID.click_lanke || notification.NotifyID == CLIENT_NOTIFI_ID.click_shouyi)
@@ -217,24 +217,24 @@ public class UI_HallLogic : UI_Hall
     /// Shows the shared fly icon with child "1" on and "2" off, prints the amount, then
     /// DelayClose(1) flies it to the gold text.
     /// </summary>
-    private void flyGold(int n)
+    private void flyGold(int amount)
     {
         m_flyIcon.gameObject.SetActive(true);
         m_flyIcon.transform.GetChildByName("1").gameObject.SetActive(true);
         m_flyIcon.transform.GetChildByName("2").gameObject.SetActive(false);
-        m_flyIcon.transform.GetChildByName("txt").GetComponent<Text>().text = " + " + n;
+        m_flyIcon.transform.GetChildByName("txt").GetComponent<Text>().text = " + " + amount;
         StartCoroutine(DelayClose(1));
     }
     /// <summary>
     /// Mirror of flyGold with children "2" and "1" swapped. It shares m_flyIcon, so a coin fly and
     /// a cash fly started together overwrite each other's text.
     /// </summary>
-    private void flyRedEnvelope(int n)
+    private void flyRedEnvelope(int amount)
     {
         m_flyIcon.gameObject.SetActive(true);
         m_flyIcon.transform.GetChildByName("2").gameObject.SetActive(true);
         m_flyIcon.transform.GetChildByName("1").gameObject.SetActive(false);
-        m_flyIcon.transform.GetChildByName("txt").GetComponent<Text>().text = " + " + n;
+        m_flyIcon.transform.GetChildByName("txt").GetComponent<Text>().text = " + " + amount;
         StartCoroutine(DelayClose(2));
     }
 
@@ -246,10 +246,10 @@ public class UI_HallLogic : UI_Hall
     IEnumerator DelayClose(int type)
     {
         float duration = 0.5f;
-        float deltaTime = 0;
-        while (deltaTime < duration)
+        float elapsed = 0;
+        while (elapsed < duration)
         {
-            deltaTime += Time.deltaTime;
+            elapsed += Time.deltaTime;
             yield return null;
         }
         if (type == 1)
@@ -295,16 +295,16 @@ public class UI_HallLogic : UI_Hall
     IEnumerator DownSprite()
     {
         var wr = new UnityWebRequest(PlayerInfo.Instance.wxImgUrl);
-        var texD1 = new DownloadHandlerTexture(true);
-        wr.downloadHandler = texD1;
+        var handler = new DownloadHandlerTexture(true);
+        wr.downloadHandler = handler;
         yield return wr.SendWebRequest();
         int TEX_SIZE = 1920;
         int TEX_SIZE_H = 1080;
         if (!wr.isNetworkError && !wr.isHttpError)
         {
-            Texture2D tex11 = new Texture2D(TEX_SIZE, TEX_SIZE_H);
-            tex11 = texD1.texture;
-            Sprite sprite = Sprite.Create(tex11, new Rect(0f, 0f, tex11.width, tex11.height), new Vector2(0.5f, 0.5f));
+            Texture2D texture = new Texture2D(TEX_SIZE, TEX_SIZE_H);
+            texture = handler.texture;
+            Sprite sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
             m_btnHead.transform.GetComponent<Image>().sprite = sprite;
         }
         wr.Dispose();
@@ -420,22 +420,22 @@ public class UI_HallLogic : UI_Hall
     /// </summary>
     public void updateSign()
     {
-        int n =  SingletonForMono<UserManager>.Instance.Owner.uSign.autoTimes;
-        n++;
-        SingletonForMono<UserManager>.Instance.Owner.uSign.autoTimes = n;
+        int times =  SingletonForMono<UserManager>.Instance.Owner.uSign.autoTimes;
+        times++;
+        SingletonForMono<UserManager>.Instance.Owner.uSign.autoTimes = times;
         SingletonForMono<UserManager>.Instance.Owner.uSign.updateTime = Util.NowUnixTime();
         SingletonForMono<UserManager>.Instance.MaybeChanged();
-        if (n == 5 && !PlayerInfo.Instance.isSign)
+        if (times == 5 && !PlayerInfo.Instance.isSign)
         {
             HttpManager.Instance.RequestSignGain(signGain);
         }
-        if (n >= 5)
+        if (times >= 5)
         {
             m_btnSignIn.transform.GetChildByName("times").GetComponent<Text>().text = "已完成";
         }
         else
         {
-            m_btnSignIn.transform.GetChildByName("times").GetComponent<Text>().text = n + "/5";
+            m_btnSignIn.transform.GetChildByName("times").GetComponent<Text>().text = times + "/5";
         }
     }
     /// <summary>
@@ -445,12 +445,12 @@ public class UI_HallLogic : UI_Hall
     void signList(string jsonStr)
     {
         JsonData jd = JsonMapper.ToObject(jsonStr);
-        DateTime dt2 = System.DateTime.Now;
+        DateTime now = System.DateTime.Now;
         PlayerInfo.Instance.signNum = jd["data"].Count;
         for (int i = 0; i < jd["data"].Count; i++)
         {
-            DateTime dt1 = System.Convert.ToDateTime(jd["data"][i]["time"].ToString());
-            if (dt2.ToLongDateString().ToString() == dt1.ToLongDateString().ToString())
+            DateTime signTime = System.Convert.ToDateTime(jd["data"][i]["time"].ToString());
+            if (now.ToLongDateString().ToString() == signTime.ToLongDateString().ToString())
             {
                 PlayerInfo.Instance.isSign = true;
                 break;
@@ -475,23 +475,23 @@ public class UI_HallLogic : UI_Hall
         long t = SingletonForMono<UserManager>.Instance.Owner.uSign.updateTime;
         if (t != 0)
         {
-            DateTime dt1 = StaticFunction.Instance.ConvertIntToDateTime(t);
-            DateTime dt2 = System.DateTime.Now;
-            if (dt1.ToLongDateString().ToString() != dt2.ToLongDateString().ToString())
+            DateTime lastDate = StaticFunction.Instance.ConvertIntToDateTime(t);
+            DateTime now = System.DateTime.Now;
+            if (lastDate.ToLongDateString().ToString() != now.ToLongDateString().ToString())
             {
                 SingletonForMono<UserManager>.Instance.Owner.uSign.autoTimes = 0;
                 SingletonForMono<UserManager>.Instance.Owner.uSign.updateTime = Util.NowUnixTime();
                 SingletonForMono<UserManager>.Instance.MaybeChanged();
             }
         }
-        int n = SingletonForMono<UserManager>.Instance.Owner.uSign.autoTimes;
+        int times = SingletonForMono<UserManager>.Instance.Owner.uSign.autoTimes;
         // The display is clamped, so 7 stored uses show "5/5" here, while updateSign shows the
         // finished label instead.
-        if(n > 5)
+        if(times > 5)
         {
-            n = 5;
+            times = 5;
         }
-        m_btnSignIn.transform.GetChildByName("times").GetComponent<Text>().text = n + "/5";
+        m_btnSignIn.transform.GetChildByName("times").GetComponent<Text>().text = times + "/5";
         HttpManager.Instance.RequestSignList(1, 10, signList);
         
     }
@@ -504,9 +504,9 @@ public class UI_HallLogic : UI_Hall
         long t = SingletonForMono<UserManager>.Instance.Owner.uVideo.updateTime;
         if (t != 0)
         {
-            DateTime dt1 = StaticFunction.Instance.ConvertIntToDateTime(t);
-            DateTime dt2 = System.DateTime.Now;
-            if (dt1.ToLongDateString().ToString() != dt2.ToLongDateString().ToString())
+            DateTime lastDate = StaticFunction.Instance.ConvertIntToDateTime(t);
+            DateTime now = System.DateTime.Now;
+            if (lastDate.ToLongDateString().ToString() != now.ToLongDateString().ToString())
             {
                 SingletonForMono<UserManager>.Instance.Owner.uVideo.withdrawIsShow = false;
                 SingletonForMono<UserManager>.Instance.Owner.uVideo.upLvIsShow = false;
@@ -523,11 +523,11 @@ public class UI_HallLogic : UI_Hall
     /// </summary>
     void checkOpenTime()
     {
-        string s = PlayerPrefs.GetString("restaurant_opemTime");
-        DateTime dt2 = System.DateTime.Now;
-        if (!s.Equals(""))
+        string shownDate = PlayerPrefs.GetString("restaurant_opemTime");
+        DateTime now = System.DateTime.Now;
+        if (!shownDate.Equals(""))
         {
-            if (s.Equals(dt2.ToLongDateString().ToString()))
+            if (shownDate.Equals(now.ToLongDateString().ToString()))
             {
                 return;
             }
@@ -540,7 +540,7 @@ public class UI_HallLogic : UI_Hall
         {
             SingletonForMono<UIManager>.Instance.OpenWndBy("OpenTimeWnd");
         }
-        PlayerPrefs.SetString("restaurant_opemTime", dt2.ToLongDateString().ToString());
+        PlayerPrefs.SetString("restaurant_opemTime", now.ToLongDateString().ToString());
     }
     /// <summary>
     /// 初始化界面数据
@@ -559,7 +559,7 @@ public class UI_HallLogic : UI_Hall
         checkVideo();
         Invoke("getTargetTask", 1.5f);
         Invoke("getTaskStatus", 1f);
-        long n = Util.NowUnixTime();
+        long nowTime = Util.NowUnixTime();
         long t = SingletonForMono<UserManager>.Instance.Owner.uPop.updateTime;
         // With no stored boost date, this method places the sound button and returns before
         // MaybeChanged runs.
@@ -568,23 +568,23 @@ public class UI_HallLogic : UI_Hall
             setSoundBtnPos();
             return;
         }
-        DateTime dt2 = System.DateTime.Now;
+        DateTime now = System.DateTime.Now;
         // On the same day, boost end times already in the past are cleared and the timers redrawn.
         // On a new day, every daily boost counter and end time is zeroed and the date restamped.
-        if (StaticFunction.Instance.ConvertIntToDateTime(t).ToLongDateString().ToString() == dt2.ToLongDateString().ToString())
+        if (StaticFunction.Instance.ConvertIntToDateTime(t).ToLongDateString().ToString() == now.ToLongDateString().ToString())
         {
-            long k = SingletonForMono<UserManager>.Instance.Owner.uPop.zizhuEndTime;
-            if (k != 0)
+            long autoEndTime = SingletonForMono<UserManager>.Instance.Owner.uPop.zizhuEndTime;
+            if (autoEndTime != 0)
             {
-                if(n > k)
+                if(nowTime > autoEndTime)
                 {
                     SingletonForMono<UserManager>.Instance.Owner.uPop.zizhuEndTime = 0;
                 }
             }
-            long k1 = SingletonForMono<UserManager>.Instance.Owner.uPop.shouyiEndTime;
-            if (k1 != 0)
+            long doubleEndTime = SingletonForMono<UserManager>.Instance.Owner.uPop.shouyiEndTime;
+            if (doubleEndTime != 0)
             {
-                if (n > k1)
+                if (nowTime > doubleEndTime)
                 {
                     SingletonForMono<UserManager>.Instance.Owner.uPop.shouyiEndTime = 0;
                 }
@@ -603,7 +603,7 @@ public class UI_HallLogic : UI_Hall
             SingletonForMono<UserManager>.Instance.Owner.uPop.zizhuEndTime = 0;
             SingletonForMono<UserManager>.Instance.Owner.uPop.lankeNumTimes = 0;
             SingletonForMono<UserManager>.Instance.Owner.uPop.lankeNum = 0;
-            SingletonForMono<UserManager>.Instance.Owner.uPop.updateTime = n;
+            SingletonForMono<UserManager>.Instance.Owner.uPop.updateTime = nowTime;
         }
         SingletonForMono<UserManager>.Instance.MaybeChanged();
         setSoundBtnPos();
@@ -616,8 +616,8 @@ public class UI_HallLogic : UI_Hall
     {
         Transform tf = SingletonForMono<HallCtrl>.Instance.tsMusicPos;
         Vector3 pos = Camera.main.WorldToScreenPoint(tf.position);
-        Vector2 pos1 = FlyIconManager.Instance.ScreenToUIPosition(new Vector2(pos.x, pos.y));
-        m_soundBtn.transform.localPosition = new Vector3(pos1.x, pos1.y, 0);
+        Vector2 uiPos = FlyIconManager.Instance.ScreenToUIPosition(new Vector2(pos.x, pos.y));
+        m_soundBtn.transform.localPosition = new Vector3(uiPos.x, uiPos.y, 0);
     }
     IEnumerator runTime()
     {
@@ -654,11 +654,11 @@ public class UI_HallLogic : UI_Hall
     /// </summary>
     void updateTxt()
     {
-        long endTime = SingletonForMono<UserManager>.Instance.Owner.uPop.zizhuEndTime;
+        long autoEndTime = SingletonForMono<UserManager>.Instance.Owner.uPop.zizhuEndTime;
         long nowTime = Util.NowUnixTime();
-        if (endTime != 0)
+        if (autoEndTime != 0)
         {
-            if (nowTime > endTime)
+            if (nowTime > autoEndTime)
             {
                 SingletonForMono<UserManager>.Instance.Owner.uPop.zizhuEndTime = 0;
                 m_autoTimeBg.transform.GetChildByName("txt").GetComponent<Text>().text = "";
@@ -666,14 +666,14 @@ public class UI_HallLogic : UI_Hall
             }
             else
             {
-                m_autoTimeBg.transform.GetChildByName("txt").GetComponent<Text>().text = StaticFunction.Instance.GetRemainTimeString2(endTime - nowTime);
+                m_autoTimeBg.transform.GetChildByName("txt").GetComponent<Text>().text = StaticFunction.Instance.GetRemainTimeString2(autoEndTime - nowTime);
                 m_autoTimeBg.gameObject.SetActive(true);
             }
         }
-        long endTime1 = SingletonForMono<UserManager>.Instance.Owner.uPop.shouyiEndTime;
-        if (endTime1 != 0)
+        long doubleEndTime = SingletonForMono<UserManager>.Instance.Owner.uPop.shouyiEndTime;
+        if (doubleEndTime != 0)
         {
-            if (nowTime > endTime1)
+            if (nowTime > doubleEndTime)
             {
                 SingletonForMono<UserManager>.Instance.Owner.uPop.shouyiEndTime = 0;
                 m_doubleTime.text = "";
@@ -681,7 +681,7 @@ public class UI_HallLogic : UI_Hall
             }
             else
             {
-                m_doubleTime.text = StaticFunction.Instance.GetRemainTimeString2(endTime1 - nowTime);
+                m_doubleTime.text = StaticFunction.Instance.GetRemainTimeString2(doubleEndTime - nowTime);
                 m_doubleTimeBg.gameObject.SetActive(true);
             }
         }
@@ -723,9 +723,9 @@ public class UI_HallLogic : UI_Hall
     /// </summary>
     void getTargetTask()
     {
-        List<int> t = new List<int>();
-        t.Add(39); //目标任务
-        HttpManager.Instance.RequestTaskDetail(1, 1, t, true, setTargetTask);
+        List<int> taskIds = new List<int>();
+        taskIds.Add(39); //目标任务
+        HttpManager.Instance.RequestTaskDetail(1, 1, taskIds, true, setTargetTask);
     }
     void setTargetTask(string jsonStr)
     {
@@ -744,12 +744,12 @@ public class UI_HallLogic : UI_Hall
     /// </summary>
     PTarget GetTarget()
     {
-        List<PTarget> _list = Singleton<TableManager>.Instance.GetPTargetData();
-        for (int i = 0; i < _list.Count; i++)
+        List<PTarget> targets = Singleton<TableManager>.Instance.GetPTargetData();
+        for (int i = 0; i < targets.Count; i++)
         {
-            if (_list[i].id == (targetIndex + 1))
+            if (targets[i].id == (targetIndex + 1))
             {
-                return _list[i];
+                return targets[i];
             }
         }
         return null;
@@ -793,26 +793,26 @@ public class UI_HallLogic : UI_Hall
             return;
         }
         m_targetTask.transform.GetChildByName("btn").GetChildByName("gold_bg").GetChildByName("gold").GetComponent<Text>().text = "+"+pt.gold;
-        Transform t0 = m_targetTask.transform.GetChildByName("txt");
-        Transform t1 = m_targetTask.transform.GetChildByName("num");
-        Transform t2 = m_targetTask.transform.GetChildByName("go");
-        Transform t3 = m_targetTask.transform.GetChildByName("get");
-        t0.GetComponent<Text>().text = pt.desc;
+        Transform descText = m_targetTask.transform.GetChildByName("txt");
+        Transform progressText = m_targetTask.transform.GetChildByName("num");
+        Transform goBtn = m_targetTask.transform.GetChildByName("go");
+        Transform getBtn = m_targetTask.transform.GetChildByName("get");
+        descText.GetComponent<Text>().text = pt.desc;
         taskType = pt.type;
-        int n = getTaskValue();
+        int progress = getTaskValue();
         // Completion compares against pt.value while the text shows pt.num. For example, with
         // value 3, num 3 and progress 2, the text is "2 / 3" with the go button shown.
-        if(n >= pt.value)
+        if(progress >= pt.value)
         {
-            t2.gameObject.SetActive(false);
-            t3.gameObject.SetActive(true);
-            t1.GetComponent<Text>().text = pt.num + " / " + pt.num;
+            goBtn.gameObject.SetActive(false);
+            getBtn.gameObject.SetActive(true);
+            progressText.GetComponent<Text>().text = pt.num + " / " + pt.num;
         }
         else
         {
-            t2.gameObject.SetActive(true);
-            t3.gameObject.SetActive(false);
-            t1.GetComponent<Text>().text = n + " / " + pt.num;
+            goBtn.gameObject.SetActive(true);
+            getBtn.gameObject.SetActive(false);
+            progressText.GetComponent<Text>().text = progress + " / " + pt.num;
         }
     }
     /// <summary>
@@ -879,29 +879,29 @@ public class UI_HallLogic : UI_Hall
         if (taskType >= 100 && taskType < 200)
         {
             PItemLevel pil = PlayerInfo.Instance.getHaveItem(taskType);
-            List<PItemLevel> l1 = Singleton<TableManager>.Instance.GetPItemLevelData();
+            List<PItemLevel> itemLevels = Singleton<TableManager>.Instance.GetPItemLevelData();
             // An unowned item gets the first table row for it. An owned item gets the first row
             // with a higher level, and keeps its current row when none is higher.
             if (pil == null)
             {
-                for (int i = 0; i < l1.Count; i++)
+                for (int i = 0; i < itemLevels.Count; i++)
                 {
-                    if (taskType == l1[i].item_id)
+                    if (taskType == itemLevels[i].item_id)
                     {
-                        pil = l1[i];
+                        pil = itemLevels[i];
                         break;
                     }
                 }
             }
             else
             {
-                for (int i = 0; i < l1.Count; i++)
+                for (int i = 0; i < itemLevels.Count; i++)
                 {
-                    if (taskType == l1[i].item_id)
+                    if (taskType == itemLevels[i].item_id)
                     {
-                        if (l1[i].level > pil.level)
+                        if (itemLevels[i].level > pil.level)
                         {
-                            pil = l1[i];
+                            pil = itemLevels[i];
                             break;
                         }
                     }
@@ -915,22 +915,22 @@ public class UI_HallLogic : UI_Hall
         }
         if (taskType >= 200 && taskType < 300)
         {
-            List<PStaff> l2 = Singleton<TableManager>.Instance.GetPStaffData();
+            List<PStaff> staffs = Singleton<TableManager>.Instance.GetPStaffData();
             PStaffLevel psl = PlayerInfo.Instance.getHaveStaff(taskType);
-            for (int i = 0; i < l2.Count; i++)
+            for (int i = 0; i < staffs.Count; i++)
             {
-                if (taskType == l2[i].id)
+                if (taskType == staffs[i].id)
                 {
                     GameObject go = SingletonForMono<UIManager>.Instance.OpenWndBy("ItemPopupWnd");
                     UI_ItemPopupLogic itemPopupLogic = go.GetComponent<UI_ItemPopupLogic>();
                     // Staff not yet owned open the buy view; owned staff open the upgrade view.
                     if(psl == null)
                     {
-                        itemPopupLogic.setWaiterBuyContent(l2[i]);
+                        itemPopupLogic.setWaiterBuyContent(staffs[i]);
                     }
                     else
                     {
-                        itemPopupLogic.setWaiterUpContent(l2[i]);
+                        itemPopupLogic.setWaiterUpContent(staffs[i]);
                     }
                     break;
                 }
@@ -940,14 +940,14 @@ public class UI_HallLogic : UI_Hall
         if (taskType >= 300 && taskType < 400)
         {
             
-            List<PMenu> l3 = Singleton<TableManager>.Instance.GetPMenuData();
-            for (int i = 0; i < l3.Count; i++)
+            List<PMenu> menus = Singleton<TableManager>.Instance.GetPMenuData();
+            for (int i = 0; i < menus.Count; i++)
             {
-                if (taskType == l3[i].id)
+                if (taskType == menus[i].id)
                 {
                     GameObject go = SingletonForMono<UIManager>.Instance.OpenWndBy("ItemPopupWnd");
                     UI_ItemPopupLogic itemPopupLogic = go.GetComponent<UI_ItemPopupLogic>();
-                    itemPopupLogic.setMenuBuyContent(l3[i]);
+                    itemPopupLogic.setMenuBuyContent(menus[i]);
                     break;
                 }
             }
@@ -1026,15 +1026,15 @@ public class UI_HallLogic : UI_Hall
     /// </summary>
     void getTaskStatus()
     {
-        int[] i = { 16, 17, 14, 11, 4, 6, 36 };
-        HttpManager.Instance.RequestTaskDetail(1, 45, new List<int>(i), true, updateStatus);
+        int[] taskIds = { 16, 17, 14, 11, 4, 6, 36 };
+        HttpManager.Instance.RequestTaskDetail(1, 45, new List<int>(taskIds), true, updateStatus);
     }
     void updateStatus(string jsonStr)
     {
         
         JsonData jd = JsonMapper.ToObject(jsonStr);
         bool isRed = false; //签到任务是否有红点
-        int n = -1; //升级到第x级
+        int levelRate = -1; //升级到第x级
         // Entries are read in reply order, so the level percentage comes from the first unclaimed
         // entry with id 2060 or above. For example, 2060 claimed followed by 2061 unclaimed at
         // rate 40 shows "40%".
@@ -1054,8 +1054,8 @@ public class UI_HallLogic : UI_Hall
             }
             if(taskId >= 2060)
             {
-                if (gain != 1 && (n == -1))
-                    n = int.Parse(jd["data"][i]["rate"].ToString());
+                if (gain != 1 && (levelRate == -1))
+                    levelRate = int.Parse(jd["data"][i]["rate"].ToString());
             }
             // Entry 2010 also feeds PlayerInfo.visitorNum from its totalFinishNum.
             if(taskId == 2010)
@@ -1074,14 +1074,14 @@ public class UI_HallLogic : UI_Hall
         }
         // With no unclaimed entry at 2060 or above, the level badge is hidden. At 100% or more it
         // animates. Below 100% the animation stops and its pose is restored.
-        if(n == -1)
+        if(levelRate == -1)
         {
             m_btnUpLevel.transform.GetChildByName("Image").gameObject.SetActive(false);
             return;
         }
         m_btnUpLevel.transform.GetChildByName("Image").gameObject.SetActive(true);
-        m_btnUpLevel.transform.GetChildByName("num").GetComponent<Text>().text = n + "%";
-        if (n >= 100)
+        m_btnUpLevel.transform.GetChildByName("num").GetComponent<Text>().text = levelRate + "%";
+        if (levelRate >= 100)
         {
             m_btnUpLevel.transform.GetChildByName("Image").GetComponent<Animation>().Play();
         }
@@ -1124,8 +1124,8 @@ public class UI_HallLogic : UI_Hall
             File.Delete(Application.persistentDataPath + "/player.dt");
             PlayerPrefs.DeleteAll();
             PlayerPrefs.Save();
-            string s = "test" + Util.NowUnixTime();
-            PlayerPrefs.SetString("restaurant_divceID", s);
+            string deviceId = "test" + Util.NowUnixTime();
+            PlayerPrefs.SetString("restaurant_divceID", deviceId);
             PlayerPrefs.SetString("restaurant_password", System.Guid.NewGuid().ToString("N"));
             Application.Quit();
         }
