@@ -279,9 +279,9 @@ public class UI_RestaurantMgrLogic : UI_RestaurantMgr
             statusData = LitJson.JsonMapper.ToObject<Dictionary<string, int>>(status);
         }
 
-        // num counts owned levels across all items for the label; isRed becomes true when any item
-        // has a next level to buy.
-        int num=0;
+        // ownedLevels totals the owned levels of all items for the label; isRed becomes true when
+        // any item has a next level to buy.
+        int ownedLevels=0;
         bool isRed = false;
         for (int j = 0; j < itemData.Count; j++)
         {
@@ -318,26 +318,26 @@ public class UI_RestaurantMgrLogic : UI_RestaurantMgr
                 item.GetChildByName("bg1").gameObject.SetActive(false);
             }
 
-            // Defaults for an unowned item: canUse 0 owns no level, and isUse -1 matches no level,
-            // so no cell is marked as in use.
-            int canUse = 0;
-            int isUse = -1;
+            // Defaults for an unowned item: ownedLevel 0 owns no level, and usedLevel -1 matches no
+            // level, so no cell is marked as in use.
+            int ownedLevel = 0;
+            int usedLevel = -1;
             bool isBuy = true;
             // The prop's "power" field is read as the highest owned level of this item.
             JsonData prop = PlayerInfo.Instance.GetUserProp(itemData[j].id);
             if (prop != null)
             {
-                canUse = int.Parse(prop["power"].ToString());
+                ownedLevel = int.Parse(prop["power"].ToString());
                 // The first time an owned item has no stored status, its highest owned level
                 // becomes the one in use and is saved to PlayerPrefs at once.
                 if (statusData != null && statusData.ContainsKey(itemData[j].id.ToString()))
                 {
-                    isUse = statusData[itemData[j].id.ToString()];
+                    usedLevel = statusData[itemData[j].id.ToString()];
                 }
                 else
                 {
-                    isUse = canUse;
-                    statusData[itemData[j].id.ToString()] = canUse;
+                    usedLevel = ownedLevel;
+                    statusData[itemData[j].id.ToString()] = ownedLevel;
                     string jsonstring = LitJson.JsonMapper.ToJson(statusData);
                     PlayerPrefs.SetString("restaurant_status", jsonstring);
                 }
@@ -364,15 +364,15 @@ public class UI_RestaurantMgrLogic : UI_RestaurantMgr
 
                 viewItem.GetChildByName("red").gameObject.SetActive(false);
 
-                // Three states: levels up to canUse are owned; the first level above shows its
+                // Three states: levels up to ownedLevel are owned; the first level above shows its
                 // unlock_gold price and the red mark; higher levels show "weijiesuo" and "no". For
-                // example, with canUse 2 and four levels, levels 1-2 are owned, level 3 shows a
-                // price and level 4 is locked. Unowned items (canUse 0) show a price on level 1.
-                if (canUse >= itemLvList[i].level)
+                // example, with ownedLevel 2 and four levels, levels 1-2 are owned, level 3 shows a
+                // price and level 4 is locked. Unowned items (ownedLevel 0) show a price on level 1.
+                if (ownedLevel >= itemLvList[i].level)
                 {
                     //已购买装潢
     
-                    if (isUse == itemLvList[i].level)
+                    if (usedLevel == itemLvList[i].level)
                     {
                         viewItem.GetChildByName("shiyongzhong").gameObject.SetActive(true);
                     }
@@ -381,7 +381,7 @@ public class UI_RestaurantMgrLogic : UI_RestaurantMgr
                         viewItem.GetChildByName("yigoumai").gameObject.SetActive(true);
                     }
                     // Counts each owned level, so an item owned to level 3 adds 3.
-                    num ++;
+                    ownedLevels ++;
                 }
                 else if (isBuy)
                 {
@@ -416,7 +416,7 @@ public class UI_RestaurantMgrLogic : UI_RestaurantMgr
 
         }
         // The owned-level total is kept as label text; buyResult reads it back and adds one.
-        m_decorate.transform.GetChildByName("txt").GetComponent<Text>().text = num +"";
+        m_decorate.transform.GetChildByName("txt").GetComponent<Text>().text = ownedLevels +"";
         isInitDecorate = true;
 
         // Both tab button states carry the red mark so it shows whether or not the tab is chosen.
@@ -450,13 +450,13 @@ public class UI_RestaurantMgrLogic : UI_RestaurantMgr
             return;
         }
         // selectDecorate is set before any popup opens because showDecorate_popup reads it.
-        var lv_v = PlayerInfo.Instance.GetUserProp(data.item_id);
+        var prop = PlayerInfo.Instance.GetUserProp(data.item_id);
         selectDecorate = data;
         var itemLvList = getItemLvList(data.item_id);
 
-        if (lv_v != null)
+        if (prop != null)
         {
-            int canUse = int.Parse(lv_v["power"].ToString());
+            int ownedLevel = int.Parse(prop["power"].ToString());
             // For an owned item: the level in use opens mode 2; another owned level opens mode 1;
             // the level just above the owned one opens mode 0. Any higher level shows a tip naming
             // the level below it. For example, owning level 1 and clicking level 3 gives 3-1=2, so
@@ -470,13 +470,13 @@ public class UI_RestaurantMgrLogic : UI_RestaurantMgr
                 }
                 else
                 {
-                    if (canUse >= data.level)
+                    if (ownedLevel >= data.level)
                     {
                         showDecorate_popup(1);
                     }
                     else
                     {
-                        if(data.level - canUse == 1)
+                        if(data.level - ownedLevel == 1)
                         {
                             showDecorate_popup(0);
                         }
@@ -523,14 +523,14 @@ public class UI_RestaurantMgrLogic : UI_RestaurantMgr
     {
 		updateDecorate();
 		
-		var num = int.Parse(m_decorate.transform.GetChildByName("txt").GetComponent<Text>().text);
+		var ownedLevels = int.Parse(m_decorate.transform.GetChildByName("txt").GetComponent<Text>().text);
 		
-		 m_decorate.transform.GetChildByName("txt").GetComponent<Text>().text = (num+1)+"";
+		 m_decorate.transform.GetChildByName("txt").GetComponent<Text>().text = (ownedLevels+1)+"";
 
-        var baseId = selectDecorate.item_id;
+        var itemId = selectDecorate.item_id;
         // After a purchase that leaves power above 1 the popup opens again in mode 1; a first
         // purchase (power 1) opens nothing.
-        if(int.Parse(PlayerInfo.Instance.GetUserProp(baseId)["power"].ToString()) > 1)
+        if(int.Parse(PlayerInfo.Instance.GetUserProp(itemId)["power"].ToString()) > 1)
         {
             showDecorate_popup(1);
         }
@@ -543,16 +543,16 @@ public class UI_RestaurantMgrLogic : UI_RestaurantMgr
     /// </summary>
     void updateDecorate()
     {
-        int baseId = selectDecorate.item_id;
-        Transform item = item_ui[baseId];
+        int itemId = selectDecorate.item_id;
+        Transform item = item_ui[itemId];
 
-        List<PItemLevel> itemLvList = getItemLvList(baseId);
+        List<PItemLevel> itemLvList = getItemLvList(itemId);
 
         bool isBuy = true;
 
         // The item is expected to be owned here; the prop is indexed without a null check.
-        int canUse = int.Parse(PlayerInfo.Instance.GetUserProp(baseId)["power"].ToString());
-        int isUse = 0;
+        int ownedLevel = int.Parse(PlayerInfo.Instance.GetUserProp(itemId)["power"].ToString());
+        int usedLevel = 0;
 
         // statusData is reloaded from PlayerPrefs before redrawing, so the row shows the stored
         // in-use level rather than the copy loaded when the list was built.
@@ -561,14 +561,14 @@ public class UI_RestaurantMgrLogic : UI_RestaurantMgr
         {
             statusData = LitJson.JsonMapper.ToObject<Dictionary<string, int>>(status);
         }
-        if (statusData != null && statusData.ContainsKey(baseId.ToString()))
+        if (statusData != null && statusData.ContainsKey(itemId.ToString()))
         {
-            isUse = statusData[baseId.ToString()];
+            usedLevel = statusData[itemId.ToString()];
         }
         else
         {
-            isUse = canUse;
-            statusData[baseId.ToString()] = canUse;
+            usedLevel = ownedLevel;
+            statusData[itemId.ToString()] = ownedLevel;
             string jsonstring = LitJson.JsonMapper.ToJson(statusData);
             PlayerPrefs.SetString("restaurant_status", jsonstring);
         }
@@ -583,11 +583,11 @@ public class UI_RestaurantMgrLogic : UI_RestaurantMgr
             viewItem.GetChildByName("weijiesuo").gameObject.SetActive(false);
             viewItem.GetChildByName("yigoumai").gameObject.SetActive(false);
 
-            if(canUse >= itemLvList[i].level)
+            if(ownedLevel >= itemLvList[i].level)
             {
                 //已购买装潢
                 
-                if(isUse == itemLvList[i].level )
+                if(usedLevel == itemLvList[i].level )
                 {
                     viewItem.GetChildByName("shiyongzhong").gameObject.SetActive(true);
                 }
@@ -637,7 +637,7 @@ public class UI_RestaurantMgrLogic : UI_RestaurantMgr
         // item is declared outside the loop, so for j not a multiple of three the cell goes into
         // the row made at the last multiple of three.
         Transform item=null;
-        int num = 0;
+        int ownedCount = 0;
         bool isRed = false;
 
         for (int j = 0; j < menuData.Count; j++)
@@ -728,7 +728,7 @@ public class UI_RestaurantMgrLogic : UI_RestaurantMgr
             {
                 // Owned recipes are counted. Those at the top level show "yigoumai"; the rest show
                 // the up button and the red mark.
-                num ++;
+                ownedCount ++;
                 viewItem.GetChildByName("name").GetComponent<Text>().text = menuData[j].name;
                 if (isUp(menuData[j].id))
                 {
@@ -744,7 +744,7 @@ public class UI_RestaurantMgrLogic : UI_RestaurantMgr
             }
         }
 
-        m_menu.transform.GetChildByName("txt").GetComponent<Text>().text = num + "";
+        m_menu.transform.GetChildByName("txt").GetComponent<Text>().text = ownedCount + "";
 
         isInitMenu = true;
         if (isRed)
@@ -882,10 +882,10 @@ public class UI_RestaurantMgrLogic : UI_RestaurantMgr
 
             // Unowned staff are labelled Lv.1.
             int power = 1;
-            JsonData lv_v = PlayerInfo.Instance.GetUserProp(waiterData[j].id);
-            if(lv_v!=null)
+            JsonData prop = PlayerInfo.Instance.GetUserProp(waiterData[j].id);
+            if(prop!=null)
             {
-                power = int.Parse(lv_v["power"].ToString());
+                power = int.Parse(prop["power"].ToString());
             }
 
             List<PStaffLevel> waiterLvList = getWaiterLvList(waiterData[j].id);
@@ -1011,11 +1011,11 @@ public class UI_RestaurantMgrLogic : UI_RestaurantMgr
     /// </summary>
     public Sprite LoadSourceSprite(string relativePath)
     {
-        Object temp = Resources.Load(relativePath, typeof(Sprite));
+        Object asset = Resources.Load(relativePath, typeof(Sprite));
         Sprite sprite = null;
         try
         {
-            sprite = Object.Instantiate(temp) as Sprite;
+            sprite = Object.Instantiate(asset) as Sprite;
         }
         catch (Exception)
         {
