@@ -162,15 +162,15 @@ public class UI_NewGuideLogic : UI_NewGuide
             // Step 7 has no target: it shows the mask, hides both hand objects and only changes
             // the talk image and voice.
             m_mask.gameObject.SetActive(true);
-            m_HandMask.gameObject.gameObject.SetActive(false);
-            m_Hand.gameObject.gameObject.SetActive(false);
+            m_HandMask.gameObject.SetActive(false);
+            m_Hand.gameObject.SetActive(false);
             EffectSoundManager.Instance.StopGuide6Audio();
 
             EffectSoundManager.Instance.playGuide7Audio();
             // Step 7 does not call showGuide, so it loads its talk sprite here with the same path
             // pattern, the folder plus the step number.
-            Sprite text1 = ResourceManager.Instance.GetSprite("UI/Tlak/" + currentStepIndex);
-            m_talk.transform.GetChildByName("icon").GetComponent<Image>().sprite = text1;
+            Sprite talkSprite = ResourceManager.Instance.GetSprite("UI/Tlak/" + currentStepIndex);
+            m_talk.transform.GetChildByName("icon").GetComponent<Image>().sprite = talkSprite;
             m_talk.transform.GetChildByName("icon").GetComponent<Image>().SetNativeSize();
         }
         if (currentStepIndex==8)
@@ -192,8 +192,8 @@ public class UI_NewGuideLogic : UI_NewGuide
         Vector2 uiPosition = ScreenToUIPosition(screenPosition);
         (m_HandMask.transform as RectTransform).anchoredPosition = uiPosition;
             (m_Hand.transform as RectTransform).anchoredPosition = uiPosition;
-        Sprite text1 = ResourceManager.Instance.GetSprite("UI/Tlak/" + currentStepIndex);
-        m_talk.transform.GetChildByName("icon").GetComponent<Image>().sprite = text1;
+        Sprite talkSprite = ResourceManager.Instance.GetSprite("UI/Tlak/" + currentStepIndex);
+        m_talk.transform.GetChildByName("icon").GetComponent<Image>().sprite = talkSprite;
         m_talk.transform.GetChildByName("icon").GetComponent<Image>().SetNativeSize();
 
     }
