@@ -45,9 +45,9 @@ public class UI_OpenTimeLogic : UI_OpenTime
     {
         // Only the text before the first space is parsed, so the time of day is dropped. An
         // account created yesterday gives Days 1, which is shown as 2.
-        System.DateTime time1 = System.Convert.ToDateTime(PlayerInfo.Instance.createTime.Split(' ')[0]);//这是你的过去时间  
-        System.DateTime time2 = System.DateTime.Now;//当前时间  
-        System.TimeSpan ts = time2.Subtract(time1);//计算时间差  
+        System.DateTime createDate = System.Convert.ToDateTime(PlayerInfo.Instance.createTime.Split(' ')[0]);//这是你的过去时间  
+        System.DateTime now = System.DateTime.Now;//当前时间  
+        System.TimeSpan ts = now.Subtract(createDate);//计算时间差  
        int day= ts.Days+1;
         m_txt.text = day + "";
         // Invoke finds the method by its string name, so renaming onClose would stop the
