@@ -245,11 +245,11 @@ public class UI_WhitdrawLogic : UI_Whitdraw {
     }
 
     private void setVideoNum(string jsonStr) {
-        JsonData obj = JsonMapper.ToObject(jsonStr);
+        JsonData reply = JsonMapper.ToObject(jsonStr);
 
         // Only the first entry of data is read, for both today's and total counts.
-        videoNum = int.Parse(obj["data"][0]["finishNum"].ToString());
-        videoAllNum = int.Parse(obj["data"][0]["totalFinishNum"].ToString());
+        videoNum = int.Parse(reply["data"][0]["finishNum"].ToString());
+        videoAllNum = int.Parse(reply["data"][0]["totalFinishNum"].ToString());
 
 
         // The record is fetched only after the video counts are set, so setWithdrawList and its
@@ -263,8 +263,8 @@ public class UI_WhitdrawLogic : UI_Whitdraw {
 
 
     private void getLogList(string jsonStr) {
-        JsonData obj = JsonMapper.ToObject(jsonStr);
-        logInfo = obj["data"];
+        JsonData reply = JsonMapper.ToObject(jsonStr);
+        logInfo = reply["data"];
         setWithdrawList();
     }
 
@@ -289,10 +289,10 @@ public class UI_WhitdrawLogic : UI_Whitdraw {
     private bool isDayWhitdraw() {
         for (int i = 0; i < logInfo.Count; i++) {
             JsonData info = logInfo[i];
-            DateTime t1 = Convert.ToDateTime(info["createTime"].ToString());
-            DateTime t2 = System.DateTime.Now;
-            Debug.Log(t1.ToLongDateString().ToString() + "+++++++++" + t2.ToLongDateString().ToString());
-            if (t2.ToLongDateString().ToString() == t1.ToLongDateString().ToString()) {
+            DateTime createTime = Convert.ToDateTime(info["createTime"].ToString());
+            DateTime now = System.DateTime.Now;
+            Debug.Log(createTime.ToLongDateString().ToString() + "+++++++++" + now.ToLongDateString().ToString());
+            if (now.ToLongDateString().ToString() == createTime.ToLongDateString().ToString()) {
                 return true;
             }
         }
@@ -336,12 +336,12 @@ public class UI_WhitdrawLogic : UI_Whitdraw {
 
     private void updateGold() {
         int redPacketNum = PlayerInfo.Instance.redPacketNum;
-        Text gold = m_info.transform.GetChildByName("gold1").GetComponent<Text>();
-        gold.text = redPacketNum + "";
-        Text gold1 = m_info.transform.GetChildByName("gold").GetComponent<Text>();
+        Text countText = m_info.transform.GetChildByName("gold1").GetComponent<Text>();
+        countText.text = redPacketNum + "";
+        Text yuanText = m_info.transform.GetChildByName("gold").GetComponent<Text>();
         // Converts balance units to 元 with two decimals: 12345 units gives 1.2345, shown as
         // "1.23元".
-        gold1.text = Math.Round(redPacketNum / 10000f, 2) + "元";
+        yuanText.text = Math.Round(redPacketNum / 10000f, 2) + "元";
     }
 
     private void setWithdrawList() {
@@ -352,13 +352,13 @@ public class UI_WhitdrawLogic : UI_Whitdraw {
         Transform item = m_level.transform.GetChildByName("item");
         // One item per entry in withdraw_value, with tier i looked up under the key i + 1.
         for (int i = 0; i < withdraw_value.Count; i++) {
-            Transform item1 = Instantiate(item);
-            item1.transform.SetParent(m_level.transform.GetChildByName("itemList"));
-            item1.transform.localPosition = new Vector3(0, 0, 0);
-            item1.transform.localScale = new Vector3(1, 1, 1);
-            item1.gameObject.SetActive(true);
-            item1.transform.GetChildByName("1").gameObject.SetActive(true);
-            item1.transform.GetChildByName("2").gameObject.SetActive(false);
+            Transform tierItem = Instantiate(item);
+            tierItem.transform.SetParent(m_level.transform.GetChildByName("itemList"));
+            tierItem.transform.localPosition = new Vector3(0, 0, 0);
+            tierItem.transform.localScale = new Vector3(1, 1, 1);
+            tierItem.gameObject.SetActive(true);
+            tierItem.transform.GetChildByName("1").gameObject.SetActive(true);
+            tierItem.transform.GetChildByName("2").gameObject.SetActive(false);
 
             // Declared inside the loop so each click listener below captures its own tier number.
             int index = i + 1;
@@ -377,15 +377,15 @@ public class UI_WhitdrawLogic : UI_Whitdraw {
                 txt = "已提现";
             }
 
-            item1.transform.GetChildByName("1").GetChildByName("txt").GetComponent<Text>().text = txt;
-            item1.transform.GetChildByName("2").GetChildByName("txt").GetComponent<Text>().text = txt;
+            tierItem.transform.GetChildByName("1").GetChildByName("txt").GetComponent<Text>().text = txt;
+            tierItem.transform.GetChildByName("2").GetChildByName("txt").GetComponent<Text>().text = txt;
             // A value of 3000 units shows as "0.3元".
-            float num = (float)withdraw_value[key] / 10000f;
-            item1.transform.GetChildByName("1").GetChildByName("gold").GetComponent<Text>().text = num + "元";
-            item1.transform.GetChildByName("2").GetChildByName("gold").GetComponent<Text>().text = num + "元";
+            float yuan = (float)withdraw_value[key] / 10000f;
+            tierItem.transform.GetChildByName("1").GetChildByName("gold").GetComponent<Text>().text = yuan + "元";
+            tierItem.transform.GetChildByName("2").GetChildByName("gold").GetComponent<Text>().text = yuan + "元";
 
-            uiList.Add(index, item1);
-            item1.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(delegate () { onBtn(index); });
+            uiList.Add(index, tierItem);
+            tierItem.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(delegate () { onBtn(index); });
         }
 
 
@@ -426,10 +426,10 @@ public class UI_WhitdrawLogic : UI_Whitdraw {
         var sign = PlayerInfo.Instance.signNum;
 
 
-        float level1 = (float)withdraw_level[index];
+        float needLevel = (float)withdraw_level[index];
         float video = (float)withdraw_video[index];
         float allVideo = (float)withdraw_allVideo[index];
-        float sign1 = (float)withdraw_sign[index];
+        float needSign = (float)withdraw_sign[index];
 
 
 
@@ -437,23 +437,23 @@ public class UI_WhitdrawLogic : UI_Whitdraw {
         Text num = m_tiaojian.transform.GetChildByName("num").GetComponent<Text>();
         Image proBar = m_tiaojian.transform.GetChildByName("bar").GetComponent<Image>();
         m_tiaojian.gameObject.SetActive(true);
-        if (sign1 != 0 && sign < sign1) {
-            txt.text = "累计打卡" + sign1 + "天可提现";
+        if (needSign != 0 && sign < needSign) {
+            txt.text = "累计打卡" + needSign + "天可提现";
             // For example, 3 required check-ins with 1 done fills the bar to about 0.33 and shows
             // "1/3".
-            proBar.fillAmount = (float)sign / sign1;
-            num.text = sign + "/" + sign1;
-        } else if (level < level1) {
-            txt.text = "餐厅等级达到" + level1 + "级可提现";
-            proBar.fillAmount = (float)level / level1;
-            num.text = level + "/" + level1;
+            proBar.fillAmount = sign / needSign;
+            num.text = sign + "/" + needSign;
+        } else if (level < needLevel) {
+            txt.text = "餐厅等级达到" + needLevel + "级可提现";
+            proBar.fillAmount = level / needLevel;
+            num.text = level + "/" + needLevel;
         } else if (video != 0 && videoNum < video) {
             txt.text = "今日观看" + video + "个任意视频即可提现";
-            proBar.fillAmount = (float)videoNum / video;
+            proBar.fillAmount = videoNum / video;
             num.text = videoNum + "/" + video;
         } else if (allVideo != 0 && videoAllNum < allVideo) {
             txt.text = "累计观看" + allVideo + "个任意视频即可提现";
-            proBar.fillAmount = (float)videoAllNum / allVideo;
+            proBar.fillAmount = videoAllNum / allVideo;
             num.text = videoAllNum + "/" + allVideo;
         } else {
             m_tiaojian.gameObject.SetActive(false);
@@ -468,11 +468,11 @@ public class UI_WhitdrawLogic : UI_Whitdraw {
         int sign = PlayerInfo.Instance.signNum;
         int gold = PlayerInfo.Instance.redPacketNum;
 
-        int withdraw_value1 = (int)withdraw_value[index];
-        int withdraw_level1 = (int)withdraw_level[index];
+        int amount = (int)withdraw_value[index];
+        int needLevel = (int)withdraw_level[index];
         int video = (int)withdraw_video[index];
         int allVideo = (int)withdraw_allVideo[index];
-        int sign1 = (int)withdraw_sign[index];
+        int needSign = (int)withdraw_sign[index];
 
         Debug.Log(allVideo + "++++++++" + video + "+" + videoNum + "+" + videoAllNum);
 
@@ -510,12 +510,12 @@ public class UI_WhitdrawLogic : UI_Whitdraw {
             return;
         }
 
-        if (sign1 != 0 && sign < sign1) {
+        if (needSign != 0 && sign < needSign) {
             UIHelper.ShowTips("累计打卡天数不足！");
             return;
         }
 
-        if (level < withdraw_level1) {
+        if (level < needLevel) {
             UIHelper.ShowTips("餐厅等级不足！");
             return;
         }
@@ -532,7 +532,7 @@ public class UI_WhitdrawLogic : UI_Whitdraw {
 
         // Balance and tier value are both in balance units, so 2500 units can't cover a 3000-unit
         // tier.
-        if (gold < withdraw_value1) {
+        if (gold < amount) {
             UIHelper.ShowTips("余额不足！");
             return;
         }
@@ -541,30 +541,30 @@ public class UI_WhitdrawLogic : UI_Whitdraw {
 
         //继续提现
         isClick = false;
-        HttpManager.Instance.RequestFindAccountWithdraw(lastSelect, withdraw_value1, 5.0f, findSuccess);
+        HttpManager.Instance.RequestFindAccountWithdraw(lastSelect, amount, 5.0f, findSuccess);
     }
 
     private void findSuccess(string jsonStr) {
-        JsonData obj = JsonMapper.ToObject(jsonStr);
+        JsonData reply = JsonMapper.ToObject(jsonStr);
         // Only code 200 goes on to the create request; the amount is read again from the
         // still-selected tier.
-        if (int.Parse(obj["code"].ToString()) != 200) {
-            UIHelper.ShowTips(obj["msg"].ToString());
+        if (int.Parse(reply["code"].ToString()) != 200) {
+            UIHelper.ShowTips(reply["msg"].ToString());
             isClick = true;
             return;
         } else {
-            int withdraw_value1 = (int)withdraw_value[lastSelect + ""];
-            HttpManager.Instance.RequestCreateAccountWithDrawApply(lastSelect, withdraw_value1, 5.0f, createSuccess);
+            int amount = (int)withdraw_value[lastSelect + ""];
+            HttpManager.Instance.RequestCreateAccountWithDrawApply(lastSelect, amount, 5.0f, createSuccess);
 
         }
     }
 
     private void createSuccess(string jsonStr) {
-        JsonData obj = JsonMapper.ToObject(jsonStr);
+        JsonData reply = JsonMapper.ToObject(jsonStr);
         // Restored before the code check so both failure and success allow another try.
         isClick = true;
-        if (int.Parse(obj["code"].ToString()) != 200) {
-            UIHelper.ShowTips(obj["msg"].ToString());
+        if (int.Parse(reply["code"].ToString()) != 200) {
+            UIHelper.ShowTips(reply["msg"].ToString());
             return;
         } else {
             UIHelper.ShowTips("提现成功，优先审批中~请观察微信到账情况!");
