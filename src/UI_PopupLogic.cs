@@ -128,7 +128,7 @@ public class UI_PopupLogic : UI_Popup
     {
         // The limit here is 20; the other limited offers use 10. These match the values showType
         // subtracts from when showing the remaining count.
-        if (SingletonForMono<UserManager>.Instance.Owner.uPop.lankeNumTimes>=20)
+        if (SingletonForMono<UserManager>.Instance.Owner.uPop.lankeNumTimes>=Const.lankeMaxTimes)
         {
             UIHelper.ShowTips("已到达最大次数!");
             return;
@@ -153,7 +153,7 @@ public class UI_PopupLogic : UI_Popup
 
     void on_zhibo_btn()
     {
-        if (SingletonForMono<UserManager>.Instance.Owner.uPop.zhiboTimes >= 10)
+        if (SingletonForMono<UserManager>.Instance.Owner.uPop.zhiboTimes >= Const.zhiboMaxTimes)
         {
             UIHelper.ShowTips("已到达最大次数!");
             return;
@@ -174,7 +174,7 @@ public class UI_PopupLogic : UI_Popup
     }
     void on_caishen_btn()
     {
-        if (SingletonForMono<UserManager>.Instance.Owner.uPop.caishenTimes >= 10)
+        if (SingletonForMono<UserManager>.Instance.Owner.uPop.caishenTimes >= Const.caishenMaxTimes)
         {
             UIHelper.ShowTips("已到达最大次数!");
             return;
@@ -206,8 +206,8 @@ public class UI_PopupLogic : UI_Popup
     /// </summary>
     void addSucceed(string jsonStr)
     {
-        JsonData data1 = JsonMapper.ToObject(jsonStr);
-        int code = (int)data1["code"];
+        JsonData reply = JsonMapper.ToObject(jsonStr);
+        int code = (int)reply["code"];
         if (selectType != 7)
         {
             onClose();
@@ -218,7 +218,7 @@ public class UI_PopupLogic : UI_Popup
         }
         else
         {
-            UIHelper.ShowTips(data1["msg"].ToString());
+            UIHelper.ShowTips(reply["msg"].ToString());
         }
     }
 
@@ -241,7 +241,7 @@ public class UI_PopupLogic : UI_Popup
 
     void on_shouyi_btn()
     {
-        if (SingletonForMono<UserManager>.Instance.Owner.uPop.shouyiTimes >= 10)
+        if (SingletonForMono<UserManager>.Instance.Owner.uPop.shouyiTimes >= Const.shouyiMaxTimes)
         {
             UIHelper.ShowTips("已到达最大次数!");
             return;
@@ -270,7 +270,7 @@ public class UI_PopupLogic : UI_Popup
 
     void on_zizhu_btn()
     {
-        if (SingletonForMono<UserManager>.Instance.Owner.uPop.zizhuTimes >= 10)
+        if (SingletonForMono<UserManager>.Instance.Owner.uPop.zizhuTimes >= Const.zizhuMaxTimes)
         {
             UIHelper.ShowTips("已到达最大次数!");
             return;
@@ -372,41 +372,41 @@ public class UI_PopupLogic : UI_Popup
         giftType = gift;
         selectType = type;
 
-        int num1 = -1;
+        int remaining = -1;
         if (type == 1)
         {
             m_lanke.gameObject.SetActive(true);
             // The remaining count is the limit minus the times used. With lankeNumTimes at 5, the
             // text shows 15.
-            num1 = 20- SingletonForMono<UserManager>.Instance.Owner.uPop.lankeNumTimes;
+            remaining = Const.lankeMaxTimes- SingletonForMono<UserManager>.Instance.Owner.uPop.lankeNumTimes;
 
 
         }
         else if (type == 2)
         {
             m_zizhu.gameObject.SetActive(true);
-            num1 = 10 - SingletonForMono<UserManager>.Instance.Owner.uPop.zizhuTimes;
+            remaining = Const.zizhuMaxTimes - SingletonForMono<UserManager>.Instance.Owner.uPop.zizhuTimes;
 
 
         }
         else if (type == 3)
         {
             m_shouyi.gameObject.SetActive(true);
-            num1 = 10 - SingletonForMono<UserManager>.Instance.Owner.uPop.shouyiTimes;
+            remaining = Const.shouyiMaxTimes - SingletonForMono<UserManager>.Instance.Owner.uPop.shouyiTimes;
 
         }
         else if (type == 4)
         {
             m_caishen.gameObject.SetActive(true);
             m_caishen.transform.GetChildByName("txt").GetComponent<Text>().text ="+"+ gold + "";
-            num1 = 10 - SingletonForMono<UserManager>.Instance.Owner.uPop.caishenTimes;
+            remaining = Const.caishenMaxTimes - SingletonForMono<UserManager>.Instance.Owner.uPop.caishenTimes;
 
         }
         else if (type == 5)
         {
             m_zhibo.gameObject.SetActive(true);
             m_zhibo.transform.GetChildByName("txt").GetComponent<Text>().text = "+" + gold + "";
-            num1 = 10 - SingletonForMono<UserManager>.Instance.Owner.uPop.zhiboTimes;
+            remaining = Const.zhiboMaxTimes - SingletonForMono<UserManager>.Instance.Owner.uPop.zhiboTimes;
 
         }
         else if (type == 6)
@@ -425,9 +425,9 @@ public class UI_PopupLogic : UI_Popup
 
         }
 
-        // Types 6 and 7 leave num1 at -1, but they also hide m_txt, so the -1 is never seen. The
+        // Types 6 and 7 leave remaining at -1, but they also hide m_txt, so the -1 is never seen. The
         // color tag relies on the Text's rich text support.
-        m_txt.text = "今日剩余"+"<color=#FF0031>" + num1 + "</color>"+"次";
+        m_txt.text = "今日剩余"+"<color=#FF0031>" + remaining + "</color>"+"次";
 
 
     }
