@@ -73,11 +73,9 @@ public class UI_TaskLogic : UI_Task
     }
     public override void Ready()
     {
-        int[] tmp1 = new int[] { 16, 17, 14, 11 };
-        day_taskType = new List<int>(tmp1);
+        day_taskType = new List<int>(new int[] { 16, 17, 14, 11 });
 
-        int[] tmp2 = new int[] { 4, 6, 36 };
-        target_taskType = new List<int>(tmp2);
+        target_taskType = new List<int>(new int[] { 4, 6, 36 });
 
         nowSelect = 1;
 
@@ -227,17 +225,17 @@ public class UI_TaskLogic : UI_Task
     {
         GameObject content_go;
         List<JsonData> task_list = new List<JsonData>();
-        Dictionary<int, JsonData> tasktInfo;
+        Dictionary<int, JsonData> detailInfo;
         if (nowSelect == 1)
         {
             task_list = dayTaskList;
-            tasktInfo = dayTaskInfo;
+            detailInfo = dayTaskInfo;
             content_go = m_dayContent;
             initDayTask = true;
         }
         else
         {
-            tasktInfo = targetTaskInfo;
+            detailInfo = targetTaskInfo;
             task_list = getTargetShowTask();
             content_go = m_targetContent;
             initTargetTask = true;
@@ -249,11 +247,11 @@ public class UI_TaskLogic : UI_Task
             int id = int.Parse(task_list[i]["id"].ToString());
             // Detail fields are copied onto the list entry itself, so the stored entries, and
             // later taskInfo, carry the current status.
-            task_list[i]["finish"] = tasktInfo[id]["finish"];
-            task_list[i]["rate"] = tasktInfo[id]["rate"];
-            task_list[i]["gain"] = tasktInfo[id]["gain"];
-            task_list[i]["hidden"] = tasktInfo[id]["hidden"];
-            task_list[i]["finishNum"] = tasktInfo[id]["finishNum"];
+            task_list[i]["finish"] = detailInfo[id]["finish"];
+            task_list[i]["rate"] = detailInfo[id]["rate"];
+            task_list[i]["gain"] = detailInfo[id]["gain"];
+            task_list[i]["hidden"] = detailInfo[id]["hidden"];
+            task_list[i]["finishNum"] = detailInfo[id]["finishNum"];
 
             showList.Add(task_list[i]);
         }
@@ -353,19 +351,19 @@ public class UI_TaskLogic : UI_Task
         int taskId = int.Parse(data["id"].ToString());
         int finish = int.Parse(taskInfo[taskId]["finish"].ToString());
         int gain = int.Parse(taskInfo[taskId]["gain"].ToString());
-        int task;
+        int detailId;
         if (nowSelect == 1)
         {
-            task = int.Parse(dayTaskInfo[taskId]["id"].ToString());
+            detailId = int.Parse(dayTaskInfo[taskId]["id"].ToString());
         }
         else
         {
-            task = int.Parse(targetTaskInfo[taskId]["id"].ToString());
+            detailId = int.Parse(targetTaskInfo[taskId]["id"].ToString());
         }
 
         if (finish == 1 && gain == 0)
         {
-            HttpManager.Instance.RequestTaskGain(task, 0, taskGain);
+            HttpManager.Instance.RequestTaskGain(detailId, 0, taskGain);
         }
         else
         {
