@@ -124,7 +124,7 @@ public class UI_DayClockLogic : UI_DayClock
 
         for (int i= 0; i < taskList.Count; i++)
         {
-            // Merge step: copies finish, rate, gain and hidden from the detail record with the
+            // Copies finish, rate, gain and hidden from the detail record with the
             // same id, and numbers rows from 1 in list order as lv.
             int taskid = int.Parse(taskList[i]["id"].ToString());
 
@@ -140,22 +140,22 @@ public class UI_DayClockLogic : UI_DayClock
 
         for (int i = 0; i < list.Count; i++)
         {
-            Transform tempTransform = Instantiate(m_item.transform);
-            tempTransform.transform.SetParent(m_Content.transform);
-            tempTransform.gameObject.SetActive(true);
+            Transform row = Instantiate(m_item.transform);
+            row.transform.SetParent(m_Content.transform);
+            row.gameObject.SetActive(true);
             // SetParent keeps the world position by default, so local position and scale are reset
             // to 0 and 1 to sit the clone inside the content.
-            tempTransform.transform.localPosition = new Vector3(0f,0f,0f);
-            tempTransform.transform.localScale = new Vector3(1f, 1f, 1f);
+            row.transform.localPosition = new Vector3(0f,0f,0f);
+            row.transform.localScale = new Vector3(1f, 1f, 1f);
             // Captured per row so each click handler gets its own row's data instead of whatever i
             // holds when the click happens.
             JsonData data = list[i];
 
-            tempTransform.GetChildByName("txt").GetComponent<Text>().text = list[i]["title"].ToString();
+            row.GetChildByName("txt").GetComponent<Text>().text = list[i]["title"].ToString();
 
       
-            task_ui.Add(list[i]["id"].ToString(), tempTransform);
-            tempTransform.GetChildByName("redNum").GetComponent<Text>().text = list[i]["content"].ToString();
+            task_ui.Add(list[i]["id"].ToString(), row);
+            row.GetChildByName("redNum").GetComponent<Text>().text = list[i]["content"].ToString();
 
             // Three row states: finished and unclaimed gives a full bar and is claimable; finished
             // and claimed gives a full bar with no marker; anything else shows rate, e.g. rate 40
@@ -165,43 +165,43 @@ public class UI_DayClockLogic : UI_DayClock
 
             // Both markers start hidden; the first claimable or in-progress row gets icon2 and
             // becomes selectTask, and later such rows get icon1.
-            tempTransform.GetChildByName("icon2").gameObject.SetActive(false);
-            tempTransform.GetChildByName("icon1").gameObject.SetActive(false);
+            row.GetChildByName("icon2").gameObject.SetActive(false);
+            row.GetChildByName("icon1").gameObject.SetActive(false);
             if (finish == 1 && gain == 0)
             {
-                tempTransform.GetChildByName("bar").GetComponent<Image>().fillAmount = 1f;
-                tempTransform.GetChildByName("num").GetComponent<Text>().text = "100%";
+                row.GetChildByName("bar").GetComponent<Image>().fillAmount = 1f;
+                row.GetChildByName("num").GetComponent<Text>().text = "100%";
                 if (selectTask == -1)
                 {
-                    tempTransform.GetChildByName("icon2").gameObject.SetActive(true);
+                    row.GetChildByName("icon2").gameObject.SetActive(true);
                     selectTask = int.Parse(list[i]["id"].ToString());
                 }
                 else
                 {
-                    tempTransform.GetChildByName("icon1").gameObject.SetActive(true);
+                    row.GetChildByName("icon1").gameObject.SetActive(true);
                 }
             } else if (finish == 1 && gain == 1)
             {
-                tempTransform.GetChildByName("bar").GetComponent<Image>().fillAmount = 1f;
-                tempTransform.GetChildByName("num").GetComponent<Text>().text = "100%";
+                row.GetChildByName("bar").GetComponent<Image>().fillAmount = 1f;
+                row.GetChildByName("num").GetComponent<Text>().text = "100%";
             }
             else
             {
-                tempTransform.GetChildByName("bar").GetComponent<Image>().fillAmount = int.Parse(list[i]["rate"].ToString()) / 100f;
-                tempTransform.GetChildByName("num").GetComponent<Text>().text = list[i]["rate"].ToString() + "%";
+                row.GetChildByName("bar").GetComponent<Image>().fillAmount = int.Parse(list[i]["rate"].ToString()) / 100f;
+                row.GetChildByName("num").GetComponent<Text>().text = list[i]["rate"].ToString() + "%";
                 if (selectTask == -1)
                 {
-                    tempTransform.GetChildByName("icon2").gameObject.SetActive(true);
+                    row.GetChildByName("icon2").gameObject.SetActive(true);
                     selectTask = int.Parse(list[i]["id"].ToString());
                 }
                 else
                 {
-                    tempTransform.GetChildByName("icon1").gameObject.SetActive(true);
+                    row.GetChildByName("icon1").gameObject.SetActive(true);
                 }
             }
 
 
-            tempTransform.GetChildByName("red").GetComponent<Button>().onClick.AddListener(() => { onBtn(data); });
+            row.GetChildByName("red").GetComponent<Button>().onClick.AddListener(() => { onBtn(data); });
         }
         // The day counter reads the selected task's totalFinishNum, or the last task's when every
         // task is finished and claimed and no row set selectTask.
@@ -224,8 +224,8 @@ public class UI_DayClockLogic : UI_DayClock
         int gain =    int.Parse(taskInfo[int.Parse(data["id"].ToString())]["gain"].ToString()) ;
         // The row id is used as a taskInfo key, and the claim request then sends the detail
         // record's own id field.
-        int index = int.Parse(data["id"].ToString());
-        int taskid = int.Parse(taskInfo[index]["id"].ToString());
+        int rowId = int.Parse(data["id"].ToString());
+        int taskid = int.Parse(taskInfo[rowId]["id"].ToString());
         // Tip order: claimable first, then already claimed, then the current task that still lacks
         // days, and otherwise a later task that the current one must unlock.
         if (finish == 1 && gain == 0)
@@ -237,7 +237,7 @@ public class UI_DayClockLogic : UI_DayClock
         {
             UIHelper.ShowTips("已领取!");
         }
-        else if(selectTask == index)
+        else if(selectTask == rowId)
         {
             UIHelper.ShowTips("天数不足，继续努力哦!");
         }
@@ -255,10 +255,10 @@ public class UI_DayClockLogic : UI_DayClock
         // The response names the claimed task, and that task's gain is set to 1 in taskInfo; its
         // row drops its marker, as setTask draws a claimed row.
         int task_id = int.Parse( jd["data"]["taskId"].ToString());
-        Transform tempTransform  =  task_ui[task_id.ToString()];
+        Transform row  =  task_ui[task_id.ToString()];
         taskInfo[task_id]["gain"] = 1;
-        tempTransform.GetChildByName("icon2").gameObject.SetActive(false);
-        tempTransform.GetChildByName("icon1").gameObject.SetActive(false);
+        row.GetChildByName("icon2").gameObject.SetActive(false);
+        row.GetChildByName("icon1").gameObject.SetActive(false);
         UIHelper.ShowTips("领取成功！");
     }
 }

@@ -178,28 +178,28 @@ public class UI_ExchangeLogic : UI_Exchange
 
         for (int i = 0; i < itemData.Count; i++)
         {
-            Transform tempTransform = Instantiate(m_item.transform);
-            tempTransform.transform.SetParent(m_Content.transform);
-            tempTransform.gameObject.SetActive(true);
+            Transform row = Instantiate(m_item.transform);
+            row.transform.SetParent(m_Content.transform);
+            row.gameObject.SetActive(true);
             // SetParent keeps the world position by default, so local position and scale are reset
             // afterwards to place the clone inside the list.
-            tempTransform.transform.localPosition = new Vector3(0, 0, 0);
-            tempTransform.transform.localScale = new Vector3(1, 1, 1);
+            row.transform.localPosition = new Vector3(0, 0, 0);
+            row.transform.localScale = new Vector3(1, 1, 1);
 
-            tempTransform.GetChildByName("name").GetComponent<Text>().text = itemData[i].name;
+            row.GetChildByName("name").GetComponent<Text>().text = itemData[i].name;
             // Price text is gold with a currency suffix appended.
-            tempTransform.GetChildByName("gold").GetComponent<Text>().text = itemData[i].gold + "元";
+            row.GetChildByName("gold").GetComponent<Text>().text = itemData[i].gold + "元";
             // Copied to a local so each button's lambda keeps its own prize rather than reading
             // itemData[i] at click time.
             PExchange data = itemData[i];
             // The icon is loaded by name from UI/Mall, then SetNativeSize resizes the Image to the
             // sprite's own pixel size.
             Sprite cardSprite = ResourceManager.Instance.GetSprite("UI/Mall/" + itemData[i].icon);
-            tempTransform.GetChildByName("icon").GetComponent<Image>().sprite = cardSprite;
+            row.GetChildByName("icon").GetComponent<Image>().sprite = cardSprite;
 
-            tempTransform.GetChildByName("icon").GetComponent<Image>().SetNativeSize();
+            row.GetChildByName("icon").GetComponent<Image>().SetNativeSize();
 
-            tempTransform.GetChildByName("btn").GetComponent<Button>().onClick.AddListener(() => {
+            row.GetChildByName("btn").GetComponent<Button>().onClick.AddListener(() => {
                 onBtn(data);
             });
         } 

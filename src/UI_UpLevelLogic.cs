@@ -97,15 +97,15 @@ public class UI_UpLevelLogic : UI_UpLevel
 
     private void setTaskList(string jsonStr)
     {
-        JsonData obj = JsonMapper.ToObject(jsonStr);
-        for (int i = 0; i < obj["data"].Count; i++)
+        JsonData reply = JsonMapper.ToObject(jsonStr);
+        for (int i = 0; i < reply["data"].Count; i++)
         {
-            int id = int.Parse(obj["data"][i]["id"].ToString());
+            int id = int.Parse(reply["data"][i]["id"].ToString());
             // Keeps ids 2060 through 2074. The detail reply is filtered by the same range, so
             // setTask can match each entry.
             if (id >= 2060 && id < 2075)
             {
-                taskList.Add(obj["data"][i]);
+                taskList.Add(reply["data"][i]);
             }
         }
 
@@ -116,13 +116,13 @@ public class UI_UpLevelLogic : UI_UpLevel
 
     private void setTaskInfo(string jsonStr)
     {
-        JsonData obj = JsonMapper.ToObject(jsonStr);
-        for (int i = 0; i < obj["data"].Count; i++)
+        JsonData reply = JsonMapper.ToObject(jsonStr);
+        for (int i = 0; i < reply["data"].Count; i++)
         {
-            int taskId = int.Parse(obj["data"][i]["taskId"].ToString());
+            int taskId = int.Parse(reply["data"][i]["taskId"].ToString());
             if (taskId >= 2060 && taskId < 2075)
             {
-                taskInfo.Add(int.Parse(obj["data"][i]["taskId"].ToString()), obj["data"][i]);
+                taskInfo.Add(int.Parse(reply["data"][i]["taskId"].ToString()), reply["data"][i]);
             }
         }
 
@@ -151,29 +151,29 @@ public class UI_UpLevelLogic : UI_UpLevel
         new_task_list = sortList(new_task_list);
         for (int i = 0; i < new_task_list.Count; i++)
         {
-            Transform temp_task = Instantiate(m_item.transform);
-            temp_task.transform.SetParent(m_Content.transform);
-            temp_task.gameObject.SetActive(true);
-            temp_task.transform.localPosition = new Vector3(0, 0, 0);
-            temp_task.transform.localScale = new Vector3(1, 1, 1);
+            Transform row = Instantiate(m_item.transform);
+            row.transform.SetParent(m_Content.transform);
+            row.gameObject.SetActive(true);
+            row.transform.localPosition = new Vector3(0, 0, 0);
+            row.transform.localScale = new Vector3(1, 1, 1);
 
-            Transform jingxingzhog = temp_task.GetChildByName("jingxingzhong");
-            Transform tixian = temp_task.GetChildByName("tixian");
-            Transform finished = temp_task.GetChildByName("yiwancheng");
-            JsonData OnClickData = new_task_list[i];
-            temp_task.GetChildByName("txt").GetComponent<Text>().text = new_task_list[i]["title"].ToString();
-            // OnClickData is a local inside the loop, so each button's closure keeps its own row
+            Transform inProgress = row.GetChildByName("jingxingzhong");
+            Transform tixian = row.GetChildByName("tixian");
+            Transform finished = row.GetChildByName("yiwancheng");
+            JsonData rowData = new_task_list[i];
+            row.GetChildByName("txt").GetComponent<Text>().text = new_task_list[i]["title"].ToString();
+            // rowData is a local inside the loop, so each button's closure keeps its own row
             // data.
-            tixian.GetComponent<Button>().onClick.AddListener(delegate () { onBtn(OnClickData); });
+            tixian.GetComponent<Button>().onClick.AddListener(delegate () { onBtn(rowData); });
 
-            task_ui.Add(new_task_list[i]["id"].ToString(), temp_task);
+            task_ui.Add(new_task_list[i]["id"].ToString(), row);
 
             // Only the first entry of the rewards array is shown.
             JsonData reward = JsonMapper.ToObject(new_task_list[i]["rewards"].ToString())[0];
             // This is integer division, so a value of 35000 shows as 3元.
-            temp_task.GetChildByName("gold").GetComponent<Text>().text = int.Parse(reward["value"].ToString()) / 10000 + "元";
-            temp_task.GetChildByName("lv").GetComponent<Text>().text = OnClickData["lv"].ToString() + "级餐厅";
-            jingxingzhog.gameObject.SetActive(false);
+            row.GetChildByName("gold").GetComponent<Text>().text = int.Parse(reward["value"].ToString()) / 10000 + "元";
+            row.GetChildByName("lv").GetComponent<Text>().text = rowData["lv"].ToString() + "级餐厅";
+            inProgress.gameObject.SetActive(false);
             tixian.gameObject.SetActive(false);
             finished.gameObject.SetActive(false);
             int finish = int.Parse(new_task_list[i]["finish"].ToString());
@@ -184,23 +184,23 @@ public class UI_UpLevelLogic : UI_UpLevel
             {
                 tixian.gameObject.SetActive(true);
 
-                temp_task.GetChildByName("bar").GetComponent<Image>().fillAmount = 1f;
-                temp_task.GetChildByName("num").GetComponent<Text>().text = "100%";
+                row.GetChildByName("bar").GetComponent<Image>().fillAmount = 1f;
+                row.GetChildByName("num").GetComponent<Text>().text = "100%";
             }
             else if (finish == 1 && gain == 1)
             {
                 finished.gameObject.SetActive(true);
 
-                temp_task.GetChildByName("bar").GetComponent<Image>().fillAmount = 1f;
-                temp_task.GetChildByName("num").GetComponent<Text>().text = "100%";
+                row.GetChildByName("bar").GetComponent<Image>().fillAmount = 1f;
+                row.GetChildByName("num").GetComponent<Text>().text = "100%";
             }
             else
             {
-                jingxingzhog.gameObject.SetActive(true);
+                inProgress.gameObject.SetActive(true);
 
                 // A rate of 45 gives fillAmount 0.45 and the text 45%.
-                temp_task.GetChildByName("bar").GetComponent<Image>().fillAmount = int.Parse(new_task_list[i]["rate"].ToString()) / 100f;
-                temp_task.GetChildByName("num").GetComponent<Text>().text = new_task_list[i]["rate"].ToString() + "%";
+                row.GetChildByName("bar").GetComponent<Image>().fillAmount = int.Parse(new_task_list[i]["rate"].ToString()) / 100f;
+                row.GetChildByName("num").GetComponent<Text>().text = new_task_list[i]["rate"].ToString() + "%";
             }
 
         }
@@ -230,9 +230,9 @@ public class UI_UpLevelLogic : UI_UpLevel
     {
         // The reply's taskId must equal a list id stored in task_ui; otherwise the lookup throws.
         int taskId = int.Parse(JsonMapper.ToObject(jsonStr)["data"]["taskId"].ToString());
-        Transform temp = task_ui[taskId.ToString()];
-        Transform btn_reward = temp.GetChildByName("tixian");
-        Transform finished = temp.GetChildByName("yiwancheng");
+        Transform row = task_ui[taskId.ToString()];
+        Transform btn_reward = row.GetChildByName("tixian");
+        Transform finished = row.GetChildByName("yiwancheng");
         // Hiding the claim button is what stops a second claim from this row, because the row's
         // stored data still holds gain 0.
         btn_reward.gameObject.SetActive(false);
