@@ -186,8 +186,8 @@ public class UI_ItemPopupLogic : UI_ItemPopup
         }
         statusData[item_id+""] = power;
 
-        string saveLoginExpired = JsonMapper.ToJson(statusData);
-        PlayerPrefs.SetString("restaurant_status", saveLoginExpired);
+        string statusJson = JsonMapper.ToJson(statusData);
+        PlayerPrefs.SetString("restaurant_status", statusJson);
 
         Singleton<ExNotify>.Instance.SendNotification(CLIENT_NOTIFI_ID.BUY_ITEM, selectDecorate.item_id);
     }
@@ -207,8 +207,8 @@ public class UI_ItemPopupLogic : UI_ItemPopup
         if (statusData != null && statusData.ContainsKey(selectDecorate.item_id+""))
         {
             statusData[selectDecorate.item_id + ""] = selectDecorate.level;
-            string saveLoginExpired = JsonMapper.ToJson(statusData);
-            PlayerPrefs.SetString("restaurant_status", saveLoginExpired);
+            string statusJson = JsonMapper.ToJson(statusData);
+            PlayerPrefs.SetString("restaurant_status", statusJson);
         }
         
         Singleton<ExNotify>.Instance.SendNotification(CLIENT_NOTIFI_ID.use_decorate);
@@ -582,11 +582,11 @@ public class UI_ItemPopupLogic : UI_ItemPopup
         // Resources.Load returns null when no sprite exists at the path; Instantiate then throws,
         // and the catch turns that into a null return. On success the caller gets a copy of the
         // loaded sprite.
-        Object obj = Resources.Load(relativePath, typeof(Sprite));
+        Object asset = Resources.Load(relativePath, typeof(Sprite));
         Sprite sprite = null;
         try
         {
-            sprite = Object.Instantiate(obj) as Sprite;
+            sprite = Object.Instantiate(asset) as Sprite;
         }
         catch (System.Exception)
         {

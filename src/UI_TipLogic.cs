@@ -71,11 +71,11 @@ public class UI_TipLogic : UI_Tip
     IEnumerator DelayClose()
     {
         float duration = 1.5f;
-        float deltaTime = 0;
-        while (deltaTime < duration)
+        float elapsed = 0;
+        while (elapsed < duration)
         {
-            deltaTime += Time.deltaTime;
-            canvasGroup.alpha = Mathf.Lerp(1, 0, deltaTime / duration);
+            elapsed += Time.deltaTime;
+            canvasGroup.alpha = Mathf.Lerp(1, 0, elapsed / duration);
             yield return null;
         }
 

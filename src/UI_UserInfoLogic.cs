@@ -119,8 +119,8 @@ public class UI_UserInfoLogic : UI_UserInfo
     IEnumerator DownSprite()
     {
         UnityEngine.Networking.UnityWebRequest wr = new UnityEngine.Networking.UnityWebRequest(PlayerInfo.Instance.wxImgUrl);
-        UnityEngine.Networking.DownloadHandlerTexture texD1 = new UnityEngine.Networking.DownloadHandlerTexture(true);
-        wr.downloadHandler = texD1;
+        UnityEngine.Networking.DownloadHandlerTexture textureHandler = new UnityEngine.Networking.DownloadHandlerTexture(true);
+        wr.downloadHandler = textureHandler;
         // Waits until the download finishes; on a network or HTTP error the icon is left unchanged.
         yield return wr.SendWebRequest();
         int wwidth = 1920;
@@ -128,7 +128,7 @@ public class UI_UserInfoLogic : UI_UserInfo
         if (!(wr.isNetworkError || wr.isHttpError))
         {
             Texture2D tex2D = new Texture2D(wwidth, wheight);
-            tex2D = texD1.texture;
+            tex2D = textureHandler.texture;
             // The sprite covers the whole downloaded texture and has a centred pivot.
             Sprite net_sprite = Sprite.Create(tex2D, new Rect(0, 0, tex2D.width, tex2D.height), new Vector2(0.5f, 0.5f));
             m_info.transform.GetChildByName("mask").GetChildByName("icon").transform.GetComponent<Image>().sprite = net_sprite;
