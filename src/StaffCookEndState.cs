@@ -7,10 +7,10 @@ using UnityEngine;
 public class StaffCookEndState : IFSMState<StaffStateCtrl>
 {
     float stayTime = 1f; //逗留时间
-    float enterTme = 0;
+    float enterTime = 0;
     public void Enter(StaffStateCtrl owner)
     {
-        enterTme = Time.time;
+        enterTime = Time.time;
 
         owner.SetDirection(Direction.eFront);
         owner.PlayAnimation("chaocaishengli");
@@ -19,7 +19,7 @@ public class StaffCookEndState : IFSMState<StaffStateCtrl>
     public void Execute(StaffStateCtrl owner)
     {
         //时间结束
-        if (Time.time > (enterTme + stayTime))
+        if (Time.time > (enterTime + stayTime))
         {
             Debug.Log("炒菜胜利动画结束");
             //拿新订单

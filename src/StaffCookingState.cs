@@ -9,17 +9,17 @@ using UnityEngine;
 public class StaffCookingState : IFSMState<StaffStateCtrl>
 {
     float stayTime = 5f; //逗留时间
-    float enterTme = 0;
+    float enterTime = 0;
     public void Enter(StaffStateCtrl owner)
     {
         //播放动作
-        PMenuLevel _menu = PlayerInfo.Instance.getHaveMenu(owner.iMenuId);
-        PStaffLevel _staff = PlayerInfo.Instance.getHaveStaff(owner.iSaffId);
+        PMenuLevel menuLevel = PlayerInfo.Instance.getHaveMenu(owner.iMenuId);
+        PStaffLevel staffLevel = PlayerInfo.Instance.getHaveStaff(owner.iSaffId);
 
         // Staff speed cuts make_time by that percent: make_time 10 with speed 20 gives 8 seconds.
         // Dividing by 100f keeps the math in floats.
-        stayTime = _menu.make_time - _menu.make_time * (_staff.speed / 100f);
-        enterTme = Time.time;
+        stayTime = menuLevel.make_time - menuLevel.make_time * (staffLevel.speed / 100f);
+        enterTime = Time.time;
         owner.SetDirection(Direction.eFront);
         owner.PlayAnimation("chaocai");
 
@@ -36,13 +36,13 @@ public class StaffCookingState : IFSMState<StaffStateCtrl>
         // above 1.
         Dictionary<string, object> args = new Dictionary<string, object>(){
         {"pos_index", owner.iPosIndex },
-        {"value", (Time.time - enterTme) / stayTime},
+        {"value", (Time.time - enterTime) / stayTime},
         };
 
         Singleton<ExNotify>.Instance.SendNotification(CLIENT_NOTIFI_ID.COOK_ING, args);
 
         //时间结束
-        if (Time.time > (enterTme + stayTime))
+        if (Time.time > (enterTime + stayTime))
         {
             Debug.Log("制作完成");
 

@@ -105,12 +105,12 @@ public class StaffStateCtrl : MonoBehaviour
     /// <summary>
     /// 准备
     /// </summary>
-    public void Init(float _speed, int _posIndex,Transform start_pos,int saff_id)
+    public void Init(float _speed, int _posIndex,Transform start_pos,int staff_id)
     {
         speed = _speed;
         this.iPosIndex = _posIndex;
         this.tsStartPos = start_pos;
-        this.iSaffId = saff_id;
+        this.iSaffId = staff_id;
         SetDirection(Direction.eFront); // 向下
         // The machine is built last, so Update only starts ticking states after speed, slot and
         // start point are in place.

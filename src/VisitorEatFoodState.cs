@@ -13,16 +13,16 @@ public class VisitorEatFoodState : IFSMState<VisitorStateCtrl>
     /// first frame after 17.0.
     /// </summary>
     float stayTime = 5;
-    float enterTme;
+    float enterTime;
     public void Enter(VisitorStateCtrl owner)
     {
-        enterTme = Time.time;
+        enterTime = Time.time;
         owner.PlayAnimation("chifan");
     }
 
     public void Execute(VisitorStateCtrl owner)
     {
-        if (Time.time > enterTme + stayTime)
+        if (Time.time > enterTime + stayTime)
         {
             VisitorCtrl visitor_ctrl = owner.GetVisitorCtrl();
             TableCtrl table_ctrl = owner.GetNextTable(visitor_ctrl.pStoolData.iTableIndex);
