@@ -86,24 +86,24 @@ public class TableManage : MonoBehaviour
             // Args is the StoolData of the seat the visitor is leaving. On a clean table the seat
             // can be given out again at once. On a dirty table it waits in StoolLockDic until the
             // gift is collected.
-            StoolData p = (StoolData)notification.Args;
-            UTable t = SingletonForMono<UserManager>.Instance.Owner.uHall.Tables[p.iTableIndex];
-            if (!t.Dirty)
+            StoolData pStoolData = (StoolData)notification.Args;
+            UTable uTable = SingletonForMono<UserManager>.Instance.Owner.uHall.Tables[pStoolData.iTableIndex];
+            if (!uTable.Dirty)
             {
-                StoolIndexQueue.Enqueue(p.iStoolDataIndex);
+                StoolIndexQueue.Enqueue(pStoolData.iStoolDataIndex);
             }
             else
             {
-                StoolLockDic[p.iTableIndex][p.iStoolIndex] = p;
+                StoolLockDic[pStoolData.iTableIndex][pStoolData.iStoolIndex] = pStoolData;
             }
             // This must be cleared before GetHavePerson runs, or the leaving seat would still
             // count as occupied. Example: on a dirty table the first leaver sees the other seat
             // still occupied and shows nothing; the second leaver finds both seats false and shows
             // the gift.
-            p.bHavePerson = false;
-            if (t.Dirty && !GetHavePerson(p.iTableIndex))
+            pStoolData.bHavePerson = false;
+            if (uTable.Dirty && !GetHavePerson(pStoolData.iTableIndex))
             {
-                TableCtrlList[p.iTableIndex].ShowGift(true);
+                TableCtrlList[pStoolData.iTableIndex].ShowGift(true);
             }
         }
         else if (notification.NotifyID == CLIENT_NOTIFI_ID.VISITOR_ORDERS_MENU)
@@ -111,9 +111,9 @@ public class TableManage : MonoBehaviour
             // Here Args is a seat data index, that is a position in the global seat list, not a
             // table index. It is turned into a table index plus a seat-within-table index for
             // EatFood.
-            int iIndex = (int)notification.Args;
+            int iStoolDataIndex = (int)notification.Args;
 
-            StoolData pData = SingletonForMono<HallCtrl>.Instance.GetStoolData(iIndex);
+            StoolData pData = SingletonForMono<HallCtrl>.Instance.GetStoolData(iStoolDataIndex);
             SingletonForMono<UserManager>.Instance.Owner.uHall.Tables[pData.iTableIndex].EatFood(pData.iStoolIndex);
 			// MaybeChanged follows every change to the saved hall data in this class.
 			SingletonForMono<UserManager>.Instance.MaybeChanged();

@@ -43,13 +43,13 @@ public class WokManage : MonoBehaviour
         //进度改变监听
         if (notification.NotifyID == CLIENT_NOTIFI_ID.COOK_START)
         {
-            int iTableIndex = (int)notification.Args;
-            WokCtrls[iTableIndex].StartCooking();
+            int pos_index = (int)notification.Args;
+            WokCtrls[pos_index].StartCooking();
         }
         else if (notification.NotifyID == CLIENT_NOTIFI_ID.COOK_END)
         {
-            int iTableIndex = (int)notification.Args;
-            WokCtrls[iTableIndex].EndCooking();
+            int pos_index = (int)notification.Args;
+            WokCtrls[pos_index].EndCooking();
         }
         else if (notification.NotifyID == CLIENT_NOTIFI_ID.COOK_ING)
         {
