@@ -157,13 +157,13 @@ public class VisitorManage : MonoBehaviour
                     uHall.VisitorChargeCount--;
                     GetVisitor();
 					SingletonForMono<UserManager>.Instance.MaybeChanged();
-					yield return new WaitForSeconds(5f);
+					yield return new WaitForSeconds(Const.VISITOR_CREATE_TIME_CHARGE);
                 }else if (uHall.VisitorFreeCount > 0)
                 {
                     uHall.VisitorFreeCount--;
                     GetVisitor();
 					SingletonForMono<UserManager>.Instance.MaybeChanged();
-					yield return new WaitForSeconds(5f);
+					yield return new WaitForSeconds(Const.VISITOR_CREATE_TIME_FREE);
                 }
                 else
                 {
@@ -211,7 +211,7 @@ public class VisitorManage : MonoBehaviour
         // The guide visitor is created only when isRegister is true.
         if (PlayerInfo.Instance.isRegister == false)
         {
-            return;;
+            return;
         }
         int index = 0;
         // The guide always uses the first template, stands at table 0's first visitor spot and
@@ -306,13 +306,13 @@ public class VisitorManage : MonoBehaviour
         if (!uBase.GetToDay())
         {
             uBase.SetToDay();
-            uBase.uHall.VisitorFreeCount = 45;
+            uBase.uHall.VisitorFreeCount = Const.VISITOR_TODAY_CREATE_COUNT;
         }
     }
 
     private void SetVisitorChargeCount()
     {
-       SingletonForMono<UserManager>.Instance.Owner.uHall.VisitorChargeCount+= 15;
+       SingletonForMono<UserManager>.Instance.Owner.uHall.VisitorChargeCount+= Const.VISITOR_CHARGE_COUNT;
 	   SingletonForMono<UserManager>.Instance.MaybeChanged();
 	}
     private void AddOneVisitor(){
