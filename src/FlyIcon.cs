@@ -95,7 +95,7 @@ public class FlyIcon :  MonoBehaviour
         // Only the last icon of a burst with isClose set schedules the close.
         if (isClose&&isEnd) {
             vp_Timer.Handle Timer = new vp_Timer.Handle();
-            vp_Timer.In((0.5f), delegate () {
+            vp_Timer.In(0.5f, delegate () {
                 Timer.Cancel();
                 onClose();
             }, Timer);
@@ -121,7 +121,7 @@ public class FlyIcon :  MonoBehaviour
     /// </summary>
     /// <param name="start">起始位置</param>
     /// <param name="end">目标位置</param>
-    public void FlyGoldIcon(Transform start, Transform end,bool b=true)
+    public void FlyGoldIcon(Transform start, Transform end,bool close=true)
     {
         Vector3 startScreenPosition = uiCamera.WorldToScreenPoint(start.position);
         Vector3 endScreenPosition = uiCamera.WorldToScreenPoint(end.position);
@@ -129,15 +129,15 @@ public class FlyIcon :  MonoBehaviour
         Vector2 startUIPosition = ScreenToUIPosition(new Vector2(startScreenPosition.x, startScreenPosition.y));
         Sprite iconSprite = ResourceManager.Instance.GetSprite("UI/Icon/redPacket");
         // Set before Fly so the burst's last icon reads this call's value.
-        isClose = b;
+        isClose = close;
         Fly(iconSprite, new Vector2(80f, 78f), startUIPosition, endUIPosition, 0.5f,10);
     }
 
     /// <summary>
     /// 飞红包: the same burst as FlyGoldIcon, whose icon is the red packet already.
     /// </summary>
-    public void FlyRedPacketIcon(Transform start, Transform end, bool b = true)
+    public void FlyRedPacketIcon(Transform start, Transform end, bool close = true)
     {
-        FlyGoldIcon(start, end, b);
+        FlyGoldIcon(start, end, close);
     }
 }

@@ -15,8 +15,8 @@ public class FlyIconController : MonoBehaviour
     {
         if (isRotate)
         {
-            int ra = UnityEngine.Random.Range(0, 180);
-            transform.rotation = Quaternion.Euler(0, 0, ra);
+            int angle = UnityEngine.Random.Range(0, 180);
+            transform.rotation = Quaternion.Euler(0, 0, angle);
         }
     }
 
@@ -25,8 +25,8 @@ public class FlyIconController : MonoBehaviour
     {
         if (isRotate)
         {
-            int ra = UnityEngine.Random.Range(10, 20);
-            transform.Rotate(Vector3.left, ra);
+            int angle = UnityEngine.Random.Range(10, 20);
+            transform.Rotate(Vector3.left, angle);
         }
     }
 }
