@@ -12,12 +12,12 @@ using UnityEngine.UI;
 public class DialogSpeakVisitorCtrl : MonoBehaviour
 {
 	private Transform tsBg;
-    private Text textGold;
+    private Text textSpeak;
     private Action randomSpeak;
 	void Awake()
 	{
 		tsBg = transform.Find ("Bg");
-		textGold = tsBg.Find ("CanvasContainer/Canvas/textGold").GetComponent<Text> ();
+		textSpeak = tsBg.Find ("CanvasContainer/Canvas/textGold").GetComponent<Text> ();
 		UIHelper.SetActive (false, tsBg);
 	}
 
@@ -51,13 +51,13 @@ public class DialogSpeakVisitorCtrl : MonoBehaviour
 		List<PSpeak> pSpeaks = Singleton<TableManager>.Instance.GetPSpeakData();
 		// Integer Random.Range excludes its maximum, so the index runs from 0 to Count-1; an empty
 		// table throws.
-		textGold.text = pSpeaks[UnityEngine.Random.Range(0,pSpeaks.Count)].content;
+		textSpeak.text = pSpeaks[UnityEngine.Random.Range(0,pSpeaks.Count)].content;
 		yield return Hide ();
 	}
 
 	IEnumerator Hide()
 	{
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSeconds(Const.VISITOR_SPEAK_SHOW);
 		UIHelper.SetActive (false, tsBg);
 		// Calling back only after hiding keeps one visitor's line from overlapping the next
 		// speaker's.
