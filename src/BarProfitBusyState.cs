@@ -6,17 +6,17 @@ using UnityEngine;
 public class BarProfitBusyState : IFSMState<BarProfitStateCtrl>
 {
     private float stayTime = 60; //逗留时间
-    float enterTme = 0;
+    float enterTime = 0;
     public void Enter(BarProfitStateCtrl owner)
     {
-        enterTme = Time.time;
+        enterTime = Time.time;
         owner.SetText();
     }
 
     public void Execute(BarProfitStateCtrl owner)
     {
         //时间结束
-        if (Time.time > (enterTme + stayTime))
+        if (Time.time > (enterTime + stayTime))
         {
             owner.fsm.ChangeState(new BarProfitIdleState());
         }

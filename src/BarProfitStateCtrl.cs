@@ -37,8 +37,8 @@ public class BarProfitStateCtrl : MonoBehaviour
         if (notification.NotifyID == CLIENT_NOTIFI_ID.BAR_PROFIT)
         {
             // Args must be a boxed int; any other type makes this unboxing cast throw.
-            int param = (int)notification.Args;
-            GetGold(param);
+            int multiple = (int)notification.Args;
+            GetGold(multiple);
         }
     }
     

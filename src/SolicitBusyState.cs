@@ -7,12 +7,12 @@ using UnityEngine;
 public class SolicitBusyState : IFSMState<SolicitStateCtrl>
 {
     private float stayTime = 20; //每隔20秒增加进度
-    float enterTme = 0;
+    float enterTime = 0;
     public void Enter(SolicitStateCtrl owner)
     {
         owner.eSolicit = Solicit.eBusy;
         owner.iProgress = 0;
-        enterTme = Time.time;
+        enterTime = Time.time;
         owner.m_ProgressClick.fillAmount = 0f;
         owner.m_TextClick.text = string.Format("0/{0}", owner.iMaxProgress);
 
@@ -22,7 +22,7 @@ public class SolicitBusyState : IFSMState<SolicitStateCtrl>
     public void Execute(SolicitStateCtrl owner)
     {
         //时间结束
-        if (Time.time > (enterTme + stayTime))
+        if (Time.time > (enterTime + stayTime))
         {
             if (owner.iProgress < owner.iMaxProgress)
             {
@@ -32,7 +32,7 @@ public class SolicitBusyState : IFSMState<SolicitStateCtrl>
                 owner.m_TextClick.text = string.Format("{0}/{1}", owner.iProgress, owner.iMaxProgress);
                 // The timer restarts only after a step, so at full the bar stops and the state
                 // stays here.
-                enterTme = Time.time;
+                enterTime = Time.time;
             }
             
         }
