@@ -30,7 +30,7 @@ public class HttpManager : MonoBehaviour
     void Start()
     {
         if (Application.platform == RuntimePlatform.Android){
-            PlayerInfo.Instance.divceID = GetDeviceID();
+            PlayerInfo.Instance.deviceID = GetDeviceID();
         }
         uiLogin.GetComponent<UILogin>().checkVersion();
     }
@@ -96,7 +96,7 @@ public class HttpManager : MonoBehaviour
     /// </summary>
     public void RequestUserFind(){
         Dictionary<string,string> data=new Dictionary<string,string>();
-        data["userName"] = PlayerInfo.Instance.divceID;
+        data["userName"] = PlayerInfo.Instance.deviceID;
         data["clientVersion"] = PlayerInfo.Instance.appVersion;
         
         string httpUrl = HttpURLManager.Instance.GetHttpURL("user_find");
@@ -146,7 +146,7 @@ public class HttpManager : MonoBehaviour
         string createTimeStr = System.DateTime.UtcNow.Ticks.ToString();
         createTimeStr = createTimeStr.Substring(createTimeStr.Length - 8, 8);
         Dictionary<string,string> data=new Dictionary<string,string>();
-        data["userName"] = PlayerInfo.Instance.divceID;
+        data["userName"] = PlayerInfo.Instance.deviceID;
         data["password"] = PlayerInfo.Instance.password;
         data["fullName"] = "游客"+createTimeStr;
         string httpUrl = HttpURLManager.Instance.GetHttpURL("user_register");
@@ -180,7 +180,7 @@ public class HttpManager : MonoBehaviour
     /// </summary>
     public void RequestGetToken(){
         Dictionary<string,string> data=new Dictionary<string,string>();
-        data["username"] = PlayerInfo.Instance.divceID;
+        data["username"] = PlayerInfo.Instance.deviceID;
         data["password"] = PlayerInfo.Instance.password;
         data["grant_type"] = "password";
         
@@ -1329,7 +1329,7 @@ public class HttpManager : MonoBehaviour
         }
         Dictionary<string,string> data=new Dictionary<string,string>();
         data["appId"] = $"{PlayerInfo.Instance.appId}";
-        data["deviceId"] = PlayerInfo.Instance.divceID == null ?"":PlayerInfo.Instance.divceID;
+        data["deviceId"] = PlayerInfo.Instance.deviceID == null ?"":PlayerInfo.Instance.deviceID;
         data["matchRemark"] = matchRemark;
         data["matchRate"] = $"{matchRate}";
         data["matchRemark"] = matchRemark;

@@ -12,7 +12,7 @@ using LitJson;
 
 public class PlayerInfo : Singleton<PlayerInfo>
 {
-    public string divceID;
+    public string deviceID;
     public string password;
     public string appId = "1";
     public string appVersion = "1.0.0";
@@ -45,13 +45,13 @@ public class PlayerInfo : Singleton<PlayerInfo>
     public PlayerInfo()
     {
         // 非安卓平台使用保存的设备号, 没有时生成一个并保存
-        divceID = PlayerPrefs.GetString("restaurant_divceID");
+        deviceID = PlayerPrefs.GetString("restaurant_divceID");
         // 账户密码随机生成并保存; 之前以设备号为密码注册的账户沿用设备号
-        password = PlayerPrefs.GetString("restaurant_password", divceID);
-        if (divceID == "")
+        password = PlayerPrefs.GetString("restaurant_password", deviceID);
+        if (deviceID == "")
         {
-            divceID = System.Guid.NewGuid().ToString("N");
-            PlayerPrefs.SetString("restaurant_divceID", divceID);
+            deviceID = System.Guid.NewGuid().ToString("N");
+            PlayerPrefs.SetString("restaurant_divceID", deviceID);
         }
         if (password == "")
         {

@@ -16,7 +16,7 @@ public class SolicitBusyState : IFSMState<SolicitStateCtrl>
         owner.m_ProgressClick.fillAmount = 0f;
         owner.m_TextClick.text = string.Format("0/{0}", owner.iMaxProgress);
 
-        owner.ShowSolict(false, true);
+        owner.ShowSolicit(false, true);
     }
 
     public void Execute(SolicitStateCtrl owner)

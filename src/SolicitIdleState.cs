@@ -14,7 +14,7 @@ public class SolicitIdleState : IFSMState<SolicitStateCtrl>
         owner.m_ProgressClick.fillAmount = 1f;
         owner.m_TextClick.text = string.Format("{0}/{1}", owner.iMaxProgress, owner.iMaxProgress);
 
-        owner.ShowSolict(true, false);
+        owner.ShowSolicit(true, false);
     }
 
     public void Execute(SolicitStateCtrl owner)

@@ -45,7 +45,7 @@ public class SolicitStateCtrl : MonoBehaviour
         m_TextClick = transform.Find("Bg/m_TextClick").GetComponent<Text>();
 
         // The auto option is visible even before Init.
-        ShowSolict(true, false);
+        ShowSolicit(true, false);
     }
 
     void OnEnable()
@@ -93,7 +93,7 @@ public class SolicitStateCtrl : MonoBehaviour
     }
 
     // 显示自动或手动接单
-    public void ShowSolict(bool auto_opt, bool hand_opt)
+    public void ShowSolicit(bool auto_opt, bool hand_opt)
     {
         // The two flags are independent, so both options can be shown or both hidden.
         UIHelper.SetActive(auto_opt, tsAutoOpt);

@@ -14,7 +14,7 @@ public class StaffCookingState : IFSMState<StaffStateCtrl>
     {
         //播放动作
         PMenuLevel menuLevel = PlayerInfo.Instance.getHaveMenu(owner.iMenuId);
-        PStaffLevel staffLevel = PlayerInfo.Instance.getHaveStaff(owner.iSaffId);
+        PStaffLevel staffLevel = PlayerInfo.Instance.getHaveStaff(owner.iStaffId);
 
         // Staff speed cuts make_time by that percent: make_time 10 with speed 20 gives 8 seconds.
         // Dividing by 100f keeps the math in floats.

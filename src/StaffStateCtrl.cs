@@ -61,7 +61,7 @@ public class StaffStateCtrl : MonoBehaviour
     /// </summary>
     public Transform tsStartPos;
 
-    public int iSaffId = -1;
+    public int iStaffId = -1;
     DragonBones.UnityArmatureComponent animFront;
     DragonBones.UnityArmatureComponent animBack;
     DragonBones.UnityArmatureComponent animLeft;
@@ -110,7 +110,7 @@ public class StaffStateCtrl : MonoBehaviour
         speed = _speed;
         this.iPosIndex = _posIndex;
         this.tsStartPos = start_pos;
-        this.iSaffId = staff_id;
+        this.iStaffId = staff_id;
         SetDirection(Direction.eFront); // 向下
         // The machine is built last, so Update only starts ticking states after speed, slot and
         // start point are in place.

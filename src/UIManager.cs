@@ -3,7 +3,7 @@
  * canvas roots. Startup instantiates the Canvas and EventSystem prefabs, finds the roots, the log
  * text and the camera, and keeps both objects across scene loads; it must run before any window
  * call. Open windows live in mExistMediators, keyed by name. Closing calls Sleep, then either
- * destroys the window or, for names added through AddToDontDestory, parks it inactive in
+ * destroys the window or, for names added through AddToDontDestroy, parks it inactive in
  * mPreloadingMediators so the next open reuses it. OpenWndByRootFlag calls WakeUp on a window that
  * newly enters the open map and Show on one that was already open.
  */
@@ -79,7 +79,7 @@ public sealed class UIManager : SingletonForMono<UIManager>
     /// <summary>
     /// 添加至此对象则标记为永不销毁，既每次打开关闭执行的是Hide和Show
     /// </summary>
-    private List<string> mDontDestory = new List<string>();
+    private List<string> mDontDestroy = new List<string>();
 
     /// <summary>
     /// 开始执行
@@ -266,7 +266,7 @@ public sealed class UIManager : SingletonForMono<UIManager>
                 // Sleep runs before both destroying and parking, so a closing window always gets
                 // it.
                 go.GetComponent<UIBase>().Sleep();
-                if (this.mDontDestory.Contains(mediatorName))
+                if (this.mDontDestroy.Contains(mediatorName))
                 {
                     this.PushToPreloadingMap(mediatorName, go);
                 }
@@ -360,12 +360,12 @@ public sealed class UIManager : SingletonForMono<UIManager>
     /// 添加至加入不销毁机制
     /// </summary>
     /// <param name="mediatorName">窗口名称</param>
-    public void AddToDontDestory(string mediatorName)
+    public void AddToDontDestroy(string mediatorName)
     {
         // Adding the same name twice has no further effect.
-        if (!this.mDontDestory.Contains(mediatorName))
+        if (!this.mDontDestroy.Contains(mediatorName))
         {
-            this.mDontDestory.Add(mediatorName);
+            this.mDontDestroy.Add(mediatorName);
         }
     }
 }

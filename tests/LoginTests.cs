@@ -75,7 +75,7 @@ public class LoginTests
         Assert.Null(player.getHaveStaff(202));
         Assert.Contains("\"101\":1", PlayerPrefs.GetString("restaurant_status"));
 
-        string id = player.divceID;
+        string id = player.deviceID;
         Assert.DoesNotContain("access_token", ServerCall("user_token", "grant_type=password&username=" + id + "&password=" + id));
 
         string uid = player.user_uid;
